@@ -1,0 +1,369 @@
+using Microsoft.VisualBasic;
+using Microsoft.VisualBasic.CompilerServices;
+using System;
+using System.Xml;
+namespace NVROutput4
+{
+
+	[global::Microsoft.VisualBasic.CompilerServices.StandardModule]
+	internal sealed partial class ModDisplay
+	{
+		public struct WordPair
+		{
+			public string FindStr;
+			public string ReplaceStr;
+		}
+
+		public struct PosInfo
+		{
+			public long Position;
+			public ModDisplay.WordPair AbbWord;
+		}
+
+		public struct PosDinfo
+		{
+			public int Dpos;
+			public int Lg;
+		}
+		public static ModDisplay.PosInfo[] pos;
+		public static ModDisplay.PosDinfo[] PosD;
+		public static ModDisplay.WordPair[] WordReplace;
+		public static int ReadNum;
+		public static int g_Pianyi;
+		private static XmlDocument XmlDoc;
+		private static XmlElement XmlMain;
+		private static XmlNode XmlNodeT;
+		private static XmlNode XmlNodeA;
+		private static XmlNode XmlNodeB;
+		public static string[] WordCommonAbb;
+		public static string[] SenSeperations;
+		public static string[] SourceStrArray;
+		public static string[] ReplacedStrArray;
+		public static string[] DefaultSepSymbol = new string[] {
+			",",
+			".",
+			"!",
+			"?",
+			"，",
+			"。",
+			"！",
+			"？",
+			"\n"
+		};
+		public static void GetPosInText(string text, ref ModDisplay.WordPair[] wordList, ref ModDisplay.PosInfo[] posList)
+		{
+			int num;
+			int count = 0;
+			try
+			{
+				posList = null;
+				GC.Collect();
+				XmlElement xmlElement = null;
+				if (Operators.CompareString(text.Trim(), "", false) == 0)
+				{
+					return;
+				}
+				if (wordList == null)
+				{
+					XmlDocument xmlDocument = new XmlDocument();
+					xmlDocument.XmlResolver = null;
+					xmlDocument.Load(checked(ModGlobal.g_pepath + "PE.xml"));
+					xmlElement = (XmlElement)xmlDocument.ChildNodes.Item(0);
+					if (xmlElement.ChildNodes.Count == 0)
+					{
+						wordList = null;
+					}
+					else
+					{
+						int num2 = xmlElement.ChildNodes.Count - 1;
+						for (int i = 0; i <= num2; i++)
+						{
+							wordList = (ModDisplay.WordPair[])global::Microsoft.VisualBasic.CompilerServices.Utils.CopyArray(wordList, new ModDisplay.WordPair[i + 1]);
+							wordList[i].FindStr = xmlElement.ChildNodes.Item(i).ChildNodes[0].InnerText;
+							wordList[i].ReplaceStr = xmlElement.ChildNodes.Item(i).ChildNodes[1].InnerText;
+						}
+					}
+				}
+				if (wordList == null)
+				{
+					posList = null;
+				}
+				else
+				{
+					checked
+					{
+						ModDisplay.WordPair[] array = wordList;
+						for (int j = 0; j < array.Length; j++)
+						{
+							ModDisplay.WordPair wordPair = array[j];
+							num = 1;
+							
+							while (num != 0)
+							{
+								num = (int)Strings.InStr(num, text, wordPair.FindStr, CompareMethod.Binary);
+								if (num == 0)
+								{
+									break;
+								}
+								if (!ModDisplay.IsAbbWordFinish(text, wordPair.FindStr, num))
+								{
+									num++;
+								}
+								else
+								{
+									if (wordPair.FindStr.Length > 1)
+									{
+										if (Operators.CompareString(Strings.Mid(text, num + 1, wordPair.FindStr.Length - 1), Strings.Mid(wordPair.FindStr, 2, wordPair.FindStr.Length - 1), false) != 0)
+										{
+											continue;
+										}
+									}
+									posList = (ModDisplay.PosInfo[])global::Microsoft.VisualBasic.CompilerServices.Utils.CopyArray(posList, new ModDisplay.PosInfo[count + 1]);
+									posList[count].Position = (long)num;
+									posList[count].AbbWord = wordPair;
+									count++;
+									num++;
+								}
+							}
+						}
+						if (posList != null)
+						{
+							int num2 = posList.Length - 2;
+							for (int k = 0; k <= num2; k++)
+							{
+								int num3 = posList.Length - 1;
+								for (int l = k; l <= num3; l++)
+								{
+									if (posList[k].Position > posList[l].Position)
+									{
+										ModDisplay.PosInfo posInfo;
+										posInfo.AbbWord = default(ModDisplay.WordPair);
+										posInfo.Position = posList[k].Position;
+										posInfo.AbbWord.FindStr = posList[k].AbbWord.FindStr;
+										posInfo.AbbWord.ReplaceStr = posList[k].AbbWord.ReplaceStr;
+										posList[k].Position = posList[l].Position;
+										posList[k].AbbWord.FindStr = posList[l].AbbWord.FindStr;
+										posList[k].AbbWord.ReplaceStr = posList[l].AbbWord.ReplaceStr;
+										posList[l].Position = posInfo.Position;
+										posList[l].AbbWord.FindStr = posInfo.AbbWord.FindStr;
+										posList[l].AbbWord.ReplaceStr = posInfo.AbbWord.ReplaceStr;
+									}
+								}
+							}
+						}
+					}
+				}
+			}
+			catch (Exception ex)
+			{
+				ProjectData.SetProjectError(ex);
+				Interaction.MsgBox(ex.Message, MsgBoxStyle.OkOnly, null);
+				global::Microsoft.VisualBasic.CompilerServices.ProjectData.ClearProjectError();
+			}
+		}
+		public static void LoadSenSepXml()
+		{
+			ModDisplay.XmlDoc = new XmlDocument();
+			ModDisplay.XmlDoc.XmlResolver = null;
+			ModDisplay.XmlDoc.Load(checked(ModGlobal.g_strFolderPath + "\\SS.xml"));
+			ModDisplay.XmlMain = (XmlElement)ModDisplay.XmlDoc.ChildNodes.Item(0);
+			if (ModDisplay.XmlMain.ChildNodes.Count == 0)
+			{
+				ModDisplay.SenSeperations = null;
+			}
+			else
+			{
+				checked
+				{
+					int num = ModDisplay.XmlMain.ChildNodes.Count - 1;
+					for (int i = 0; i <= num; i++)
+					{
+						ModDisplay.SenSeperations = (string[])global::Microsoft.VisualBasic.CompilerServices.Utils.CopyArray(ModDisplay.SenSeperations, new string[i + 1]);
+						ModDisplay.SenSeperations[i] = ModDisplay.XmlMain.ChildNodes.Item(i).InnerText;
+					}
+				}
+			}
+		}
+		public static void LoadWordCommonXml()
+		{
+			ModDisplay.XmlDoc = new XmlDocument();
+			ModDisplay.XmlDoc.XmlResolver = null;
+			ModDisplay.XmlDoc.Load(checked(ModGlobal.g_strFolderPath + "\\CA.xml"));
+			ModDisplay.XmlMain = (XmlElement)ModDisplay.XmlDoc.ChildNodes.Item(0);
+			if (ModDisplay.XmlMain.ChildNodes.Count == 0)
+			{
+				ModDisplay.WordCommonAbb = null;
+			}
+			else
+			{
+				checked
+				{
+					int num = ModDisplay.XmlMain.ChildNodes.Count - 1;
+					for (int i = 0; i <= num; i++)
+					{
+						ModDisplay.WordCommonAbb = (string[])global::Microsoft.VisualBasic.CompilerServices.Utils.CopyArray(ModDisplay.WordCommonAbb, new string[i + 1]);
+						ModDisplay.WordCommonAbb[i] = ModDisplay.XmlMain.ChildNodes.Item(i).InnerText;
+					}
+				}
+			}
+		}
+		public static void LoadWordXml()
+		{
+			XmlDocument xmlDocument = new XmlDocument();
+			xmlDocument.XmlResolver = null;
+			xmlDocument.Load(checked(ModGlobal.g_pepath + "PE.xml"));
+			ModDisplay.XmlMain = (XmlElement)xmlDocument.ChildNodes.Item(0);
+			if (ModDisplay.XmlMain.ChildNodes.Count == 0)
+			{
+				ModDisplay.WordReplace = null;
+			}
+			else
+			{
+				checked
+				{
+					int num = ModDisplay.XmlMain.ChildNodes.Count - 1;
+					for (int i = 0; i <= num; i++)
+					{
+						ModDisplay.WordReplace = (ModDisplay.WordPair[])global::Microsoft.VisualBasic.CompilerServices.Utils.CopyArray(ModDisplay.WordReplace, new ModDisplay.WordPair[i + 1]);
+						ModDisplay.WordReplace[i].FindStr = ModDisplay.XmlMain.ChildNodes.Item(i).ChildNodes[0].InnerText;
+						ModDisplay.WordReplace[i].ReplaceStr = ModDisplay.XmlMain.ChildNodes.Item(i).ChildNodes[1].InnerText;
+					}
+				}
+			}
+		}
+		public static string[] SplitSenStr(string StrSen)
+		{
+			int num = 0;
+			long num2 = 0;
+			int count = 0;
+			string[] array = null;
+			if (ModDisplay.WordReplace == null)
+			{
+				ModDisplay.LoadWordXml();
+			}
+			if (ModDisplay.WordCommonAbb == null)
+			{
+				ModDisplay.LoadWordCommonXml();
+			}
+			if (ModDisplay.SenSeperations == null)
+			{
+				ModDisplay.LoadSenSepXml();
+			}
+			if (!StringUtils.IsInStrArray("\n", ModDisplay.SenSeperations))
+			{
+                int num3 = Information.UBound(ModDisplay.SenSeperations, 1);
+                ModDisplay.SenSeperations = (string[])global::Microsoft.VisualBasic.CompilerServices.Utils.CopyArray(ModDisplay.SenSeperations, new string[checked(num3 + 1 + 1)]);
+				checked
+				{
+					ModDisplay.SenSeperations[num3 + 1] = "\n";
+				}
+			}
+			num = ModDisplay.WordCommonAbb.Length;
+			string[] array2 = (string[])ModDisplay.WordCommonAbb.Clone();
+			checked
+			{
+				int num4 = ModDisplay.WordReplace.Length - 1;
+				for (int i = 0; i <= num4; i++)
+				{
+					array2 = (string[])global::Microsoft.VisualBasic.CompilerServices.Utils.CopyArray(array2, new string[num + i + 1]);
+					array2[num + i] = ModDisplay.WordReplace[i].FindStr;
+				}
+				while (true)
+				{
+					string cursorSentence = StringUtils.GetCursorSentence(ref num2, StrSen, array2, ModDisplay.SenSeperations);
+					bool flag = true;
+					int num5 = Strings.Len(cursorSentence) - 1;
+					for (int j = 0; j <= num5; j++)
+					{
+						if (!StringUtils.IsInStrArray(cursorSentence.Substring(j, 1), new string[]
+						{
+							" ",
+							"\n",
+							"\t"
+						}))
+						{
+							flag = false;
+							break;
+						}
+					}
+					if (flag)
+					{
+						if (num2 == StrSen.Length)
+						{
+							break;
+						}
+						num2++;
+					}
+					else if (cursorSentence != null)
+					{
+						array = (string[])global::Microsoft.VisualBasic.CompilerServices.Utils.CopyArray(array, new string[count + 1]);
+						array[count] = cursorSentence;
+						count++;
+						if (num2 == StrSen.Length)
+						{
+							break;
+						}
+						if (num2 == -1)
+						{
+							break;
+						}
+					}
+					else
+					{
+						break;
+					}
+				}
+			}
+			return array;
+		}
+		public static void GetReplaceStr(string txtStr)
+		{
+			ModDisplay.SourceStrArray = ModDisplay.SplitSenStr(txtStr);
+			int num = Information.UBound(ModDisplay.SourceStrArray, 1);
+			int i = 0;
+			while (i <= num)
+			{
+				ModDisplay.ReplacedStrArray = (string[])Utils.CopyArray(ModDisplay.ReplacedStrArray, new string[checked(i + 1)]);
+				ModDisplay.ReplacedStrArray[i] = ModDisplay.InitReading(ModDisplay.SourceStrArray[i]);
+				i = checked(i + 1);
+			}
+		}
+		public static long GetEndPos(string text, long pos)
+		{
+			long result;
+			if (ModDisplay.WordCommonAbb == null)
+			{
+				ModDisplay.LoadWordCommonXml();
+			}
+			string[] separatorList = new string[]
+			{
+				" ",
+				"\t",
+				"\n",
+				"\r"
+			};
+			if (pos >= text.Length)
+			{
+				result = (long)text.Length;
+			}
+			else
+			{
+				result = 0L;
+				int num = checked((int)pos);
+				int num2 = checked(text.Length - 1);
+				for (int i = num; i <= num2; i++)
+				{
+					if (!StringUtils.IsInStrArray(StringUtils.GetCursorWord(i, text, separatorList), ModDisplay.WordCommonAbb))
+					{
+						if (StringUtils.IsInStrArray(text.Substring(i, 1), ModDisplay.DefaultSepSymbol))
+						{
+							result = (long)checked(i + 1);
+							break;
+						}
+					}
+				}
+			}
+			return result;
+		}
+	}
+}
