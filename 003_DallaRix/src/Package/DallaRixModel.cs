@@ -6,7 +6,7 @@ namespace DallaRixModel
 {
     public class NaSettings
     {
-        public static string filePath = string.Format("{0}\\"+ "NrSettings.xml", NrFilePathManager.libraryDirectory());
+        public static string filePath = string.Format("{0}/"+ "NrSettings.xml", NrFilePathManager.libraryDirectory());
 
         /* the declaration of xml */
         private string speaker;

@@ -15,17 +15,6 @@ public enum OxygeneArgumentMode
   IsOut,
 }
 
-[Flags]
-public enum OxygeneBinderFlags
-{
-  None = 0,
-  ExplicitConversion = 1,
-  StaticCall = 2,
-  GetMember = 4,
-  SetMember = 8,
-  OptCall = 16,
-}
-
 public class OxygeneGetMemberBinder: GetMemberBinder
 {
   OxygeneBinderFlags fFlags;

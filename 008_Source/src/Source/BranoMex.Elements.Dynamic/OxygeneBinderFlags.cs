@@ -5,7 +5,16 @@ namespace BranoMex.Oxygene.Dynamic {
     public enum OxygeneBinderFlags {
         None = 0,
         Unwrap = 1 << 0,
+        ExplicitConversion = Unwrap,
+        StaticCall = 1 << 1,
+        Constructor = StaticCall,
         PropertyGet = 1 << 2,
-        PropertySet = 1 << 3
+        GetMember = PropertyGet,
+        Getter = PropertyGet,
+        PropertySet = 1 << 3,
+        SetMember = PropertySet,
+        Setter = PropertySet,
+        OptCall = 1 << 4,
+        RequireSomething = OptCall
     }
 }

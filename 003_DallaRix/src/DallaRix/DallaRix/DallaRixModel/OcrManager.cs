@@ -285,8 +285,8 @@ namespace DallaRixModel
         {
             int firstIndex = ocr.Images.IndexOf(firstImage);
             int secondIndex = ocr.Images.IndexOf(secondImage);
-            firstImage.Index = secondIndex;
-            secondImage.Index = firstIndex;
+            firstImage.Index = secondIndex + 1;
+            secondImage.Index = firstIndex + 1;
             OcrImage tempImage = firstImage;
             ocr.Images[firstIndex] = secondImage;
             ocr.Images[secondIndex] = tempImage;

@@ -8,7 +8,7 @@ namespace DallaRixModel
 {
     public class UrlHistoryManager
     {
-        public static string filePath = string.Format("{0}\\UrlHistory.xml", NrFilePathManager.libraryDirectory());
+        public static string filePath = string.Format("{0}/UrlHistory.xml", NrFilePathManager.libraryDirectory());
 
         private List<string> urlList;
 
