@@ -60,6 +60,17 @@ namespace TTSClass
         private int _currentNetVoiceThMgrID;
         private List<int> _stopNetVoiceMgrIDList = new List<int>();
         private BriteNia.BabTTSNet.BabTTS _acavoice;
+
+        public clsTTS()
+        {
+            _spvoice = new SpVoice();
+            _spvoice.EndStream += _spvoice_EndStream;
+            _spvoice.StartStream += _spvoice_StartStream;
+            _spvoice.Viseme += _spvoice_Viseme;
+            _spvoice.VoiceChange += _spvoice_VoiceChange;
+            _spvoice.Word += _spvoice_Word;
+            _spvoice.SynchronousSpeakTimeout = _syncspeaktimeout;
+        }
         #region//属性
         public int Rate
         {
@@ -348,7 +359,6 @@ namespace TTSClass
                     }
                     else
                     {
-                        this._voicelist = vl.ToArray();
                         return this._voicelist;
                     }
                 }
@@ -407,7 +417,6 @@ namespace TTSClass
                     }
                     else
                     {
-                        this._voicelist = vl.ToArray();
                         return this._voicelist;
                     }
                 }
