@@ -126,7 +126,9 @@ namespace NVROutput4
 			G.init();
 			ModGlobal.g_strOriginalText = OutputStr;
 			ModGlobal.g_strFolderPath = ModGlobal.GetForder(Assembly.GetExecutingAssembly().Location);
+			ModGlobal.g_pepath = ModGlobal.g_strFolderPath + System.IO.Path.DirectorySeparatorChar;
 			ModGlobal.output_FrmSavePath.MyformClosing += new FrmSavePath.MyformClosingEventHandler(saveFormClosed);
+			ModGlobal.Output_Converting.FormClosed += (sender, e) => ConvertCompleteEvent?.Invoke();
 			string text = ModGlobal.g_strOriginalText;
 			while (Strings.InStr((string)text, "  ") > 0 || Strings.InStr((string)text, "\t") > 0 || Strings.InStr((string)text, "\r") > 0 || Strings.InStr((string)text, "\n") > 0)
 			{

@@ -75,8 +75,8 @@ namespace NVROutput4
 			NaTexturedButton.ImageGroup __DefaultImageGroup1 = new NaTexturedButton.ImageGroup();
 			var resources = new System.ComponentModel.ComponentResourceManager(typeof(FrmCopy));
 			this.Panel1 = new System.Windows.Forms.Panel();
-			this.NaIconButton1 = new NaIconButton();
-			this.closebtn = new NaIconButton();
+			this.NaIconButton1 = new NaTexturedButton();
+			this.closebtn = new NaTexturedButton();
 			this.Panel1.SuspendLayout();
 			this.SuspendLayout();
 			//
@@ -168,9 +168,9 @@ namespace NVROutput4
 			}
 		}
 
-		private NaIconButton _closebtn;
+		private NaTexturedButton _closebtn;
 
-		internal virtual NaIconButton closebtn
+		internal virtual NaTexturedButton closebtn
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
 			get
@@ -193,9 +193,9 @@ namespace NVROutput4
 			}
 		}
 
-		private NaIconButton _NaIconButton1;
+		private NaTexturedButton _NaIconButton1;
 
-		internal virtual NaIconButton NaIconButton1
+		internal virtual NaTexturedButton NaIconButton1
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
 			get

@@ -113,6 +113,15 @@ namespace NVROutput4
             }
         }
 
+        public string GetPathbyReg()
+        {
+            Microsoft.Win32.RegistryKey rootKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Dallarix11\settingpath", false);
+            if (rootKey == null)
+                return null;
+            using (rootKey)
+                return (string)rootKey.GetValue("");
+        }
+
         private void SetDefaultValue(Microsoft.Win32.RegistryKey key, string value)
         {
             try

@@ -18,11 +18,11 @@ namespace NVROutput4
         [AccessedThroughProperty("ProgressBar")]
         private ProgressBar _ProgressBar;
         [AccessedThroughProperty("cancelbtn")]
-        private NaIconButton _cancelbtn;
+        private NaTexturedButton _cancelbtn;
         [AccessedThroughProperty("Panel1")]
         private Panel _Panel1;
         [AccessedThroughProperty("closebtn")]
-        private NaIconButton _closebtn;
+        private NaTexturedButton _closebtn;
         private bool m_bCancel;
         [AccessedThroughProperty("TimerStart")]
         private Timer _TimerStart;
@@ -66,9 +66,9 @@ namespace NVROutput4
             NaTexturedButton.ImageGroup ImageGroup2 = new NaTexturedButton.ImageGroup();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FrmConverting));
             this.ProgressBar = new System.Windows.Forms.ProgressBar();
-            this.cancelbtn = new NaIconButton();
+            this.cancelbtn = new NaTexturedButton();
             this.Panel1 = new System.Windows.Forms.Panel();
-            this.closebtn = new NaIconButton();
+            this.closebtn = new NaTexturedButton();
             this.TimerStart = new System.Windows.Forms.Timer(this.components);
             this.Timer1 = new System.Windows.Forms.Timer(this.components);
             this.LblRate = new System.Windows.Forms.Label();
@@ -178,7 +178,7 @@ namespace NVROutput4
             }
         }
 
-        internal virtual NaIconButton cancelbtn
+        internal virtual NaTexturedButton cancelbtn
         {
             [DebuggerNonUserCode()]
             get
@@ -228,7 +228,7 @@ namespace NVROutput4
             }
         }
 
-        internal virtual NaIconButton closebtn
+        internal virtual NaTexturedButton closebtn
         {
             [DebuggerNonUserCode()]
             get

@@ -165,7 +165,7 @@ namespace NVROutput4
 		{
 			ModDisplay.XmlDoc = new XmlDocument();
 			ModDisplay.XmlDoc.XmlResolver = null;
-			ModDisplay.XmlDoc.Load(checked(ModGlobal.g_strFolderPath + "\\SS.xml"));
+			ModDisplay.XmlDoc.Load(checked(System.IO.Path.Combine(ModGlobal.g_strFolderPath, "SS.xml")));
 			ModDisplay.XmlMain = (XmlElement)ModDisplay.XmlDoc.ChildNodes.Item(0);
 			if (ModDisplay.XmlMain.ChildNodes.Count == 0)
 			{
@@ -188,7 +188,7 @@ namespace NVROutput4
 		{
 			ModDisplay.XmlDoc = new XmlDocument();
 			ModDisplay.XmlDoc.XmlResolver = null;
-			ModDisplay.XmlDoc.Load(checked(ModGlobal.g_strFolderPath + "\\CA.xml"));
+			ModDisplay.XmlDoc.Load(checked(System.IO.Path.Combine(ModGlobal.g_strFolderPath, "CA.xml")));
 			ModDisplay.XmlMain = (XmlElement)ModDisplay.XmlDoc.ChildNodes.Item(0);
 			if (ModDisplay.XmlMain.ChildNodes.Count == 0)
 			{
@@ -364,6 +364,37 @@ namespace NVROutput4
 				}
 			}
 			return result;
+		}
+
+		// pos is the 1-based position of word in text: a whole word has no letter or digit right before or after it.
+		public static bool IsAbbWordFinish(string text, string word, int pos)
+		{
+			int after = pos - 1 + word.Length;
+			return (pos < 2 || !char.IsLetterOrDigit(text[pos - 2])) && (after >= text.Length || !char.IsLetterOrDigit(text[after]));
+		}
+
+		// The text as it is to be read: each PE.xml pair's find-string that GetPosInText finds becomes its replacement.
+		public static string InitReading(string text)
+		{
+			ModDisplay.WordPair[] wordList = null;
+			ModDisplay.PosInfo[] posList = null;
+			ModDisplay.GetPosInText(text, ref wordList, ref posList);
+			if (posList == null)
+			{
+				return text;
+			}
+			System.Text.StringBuilder result = new System.Text.StringBuilder();
+			int from = 0;
+			foreach (ModDisplay.PosInfo posInfo in posList)
+			{
+				int at = (int)posInfo.Position - 1;
+				if (at >= from)
+				{
+					result.Append(text, from, at - from).Append(posInfo.AbbWord.ReplaceStr);
+					from = at + posInfo.AbbWord.FindStr.Length;
+				}
+			}
+			return result.Append(text, from, text.Length - from).ToString();
 		}
 	}
 }

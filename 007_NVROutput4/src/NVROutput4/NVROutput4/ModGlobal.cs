@@ -84,5 +84,10 @@ namespace NVROutput4
 			ModGlobal.ReleaseCapture();
 			ModGlobal.SendMessage((int)lpForm.Handle, 161, 2, 0);
 		}
+
+		public static string GetForder(string path)
+		{
+			return System.IO.Path.GetDirectoryName(path);
+		}
 	}
 }

@@ -1,0 +1,6 @@
+namespace NVROutput4
+{
+    public class ClsConfig
+    {
+    }
+}
