@@ -407,8 +407,11 @@ namespace NVROutput4
                 case var @case when @case == "wav":
                     {
                         this.mindex = checked(this.mindex + 1);
-                        this.ProgressBar.Value = checked((int)Math.Round((double)(this.ProgressBar.Maximum * this.mindex) / (double)ModGlobal.g_nSplitNum));
-                        this.Refresh();
+                        this.Invoke(new MethodInvoker(() =>
+                        {
+                            this.ProgressBar.Value = checked((int)Math.Round((double)(this.ProgressBar.Maximum * this.mindex) / (double)ModGlobal.g_nSplitNum));
+                            this.Refresh();
+                        }));
                         if (mindex >= ModGlobal.g_nSplitNum)
                             this.convertisok = true;
                         else
@@ -425,8 +428,11 @@ namespace NVROutput4
                     {
                         try
                         {
-                            this.ProgressBar.Value = 1;
-                            this.Refresh();
+                            this.Invoke(new MethodInvoker(() =>
+                            {
+                                this.ProgressBar.Value = 1;
+                                this.Refresh();
+                            }));
                             ClsAudio.Id3Info mp3Info;
                             mp3Info.InfoAlbum = ModGlobal.AudioInfoFile.InfoAlbum;
                             mp3Info.InfoArtist = ModGlobal.AudioInfoFile.InfoArtist;
@@ -459,8 +465,11 @@ namespace NVROutput4
                     {
                         try
                         {
-                            this.ProgressBar.Value = 1;
-                            this.Refresh();
+                            this.Invoke(new MethodInvoker(() =>
+                            {
+                                this.ProgressBar.Value = 1;
+                                this.Refresh();
+                            }));
                             ClsAudio.Id3Info mp3Info;
                             mp3Info.InfoAlbum = ModGlobal.AudioInfoFile.InfoAlbum;
                             mp3Info.InfoArtist = ModGlobal.AudioInfoFile.InfoArtist;
@@ -574,6 +583,11 @@ namespace NVROutput4
 
         private void Shell_Progress(int current, int total)
         {
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new ClsAudio.Mp3ConvertProgressEventHandler(Shell_Progress), current, total);
+                return;
+            }
             this.ProgressBar.Maximum = total;
             this.ProgressBar.Value = current;
         }
@@ -603,10 +617,13 @@ namespace NVROutput4
                 convertisok = true;
                 return;
             }
-            LblRate.Text = "[ " + Conversions.ToString(checked(mindex + 1)) + " / " + Conversions.ToString(ModGlobal.g_nSplitNum) + " ]";
-            this.Refresh();
-            ProgressBar.Maximum = 100;
-            ProgressBar.Value = 13;
+            this.Invoke(new MethodInvoker(() =>
+            {
+                LblRate.Text = "[ " + Conversions.ToString(checked(mindex + 1)) + " / " + Conversions.ToString(ModGlobal.g_nSplitNum) + " ]";
+                this.Refresh();
+                ProgressBar.Maximum = 100;
+                ProgressBar.Value = 13;
+            }));
             ConvertSimple(mindex, ModDisplay.InitReading(ModGlobal.g_strSplitText[mindex]), ModGlobal.g_nReader, ModGlobal.g_nSpeed, ModGlobal.g_strFormat, ModGlobal.g_nMp3Ogg, ModGlobal.g_strOriginalPath);
         }
         private void deltempwav(string path)
