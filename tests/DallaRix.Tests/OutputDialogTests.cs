@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Threading;
+using System.Reflection;
 using System.Windows.Forms;
 using NVROutput4;
 using Xunit;
@@ -27,8 +27,8 @@ namespace DallaRix.Tests
                 Output.SetSavePath(Folder);
                 Output.setOriFileName("book");
                 Output.SetVoice(0);
-                Output.SetRate(10);
-                Output.SetFormat("SAFT8kHz16BitMono");
+                Output.SetRate(0);
+                Output.SetFormat("SAFT22kHz16BitMono");
                 Output.SetMp3Ogg(4);
                 Output.ConvertFormClosed += (format, mp3Ogg, simControl, optionControl, savePath) => Closed = new object[] { format, mp3Ogg, savePath };
                 Output.ConvertComplete += () => Complete = true;
@@ -40,42 +40,79 @@ namespace DallaRix.Tests
             return Application.OpenForms.OfType<T>().SingleOrDefault();
         }
 
-        private static void Pump(Func<bool> until, int seconds)
+        // Runs the message loop as the host does (Application.Run) until no form is open. Each tick hands the newest
+        // form to answer, as a user would, through the form's own queue so that a message box gets answered too.
+        private static void Run(Action<Form> answer, int seconds)
         {
             DateTime deadline = DateTime.Now.AddSeconds(seconds);
-            while (!until() && DateTime.Now < deadline)
+            var timer = new Timer { Interval = 50, Enabled = true };
+            timer.Tick += (sender, e) =>
             {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
-            Assert.True(until());
+                if (Application.OpenForms.Count == 0 || DateTime.Now > deadline)
+                {
+                    timer.Dispose();
+                    Application.ExitThread();
+                }
+                else
+                {
+                    Form form = Application.OpenForms[Application.OpenForms.Count - 1];
+                    form.BeginInvoke(new MethodInvoker(() => answer(form)));
+                }
+            };
+            Application.Run();
+            Assert.True(DateTime.Now <= deadline);
         }
 
-        private static void SaveAndConvert(Host host, string path)
+        // Clicks OK on the save dialog with path, then hands FrmCopy to done. A message box is read and closed, then the
+        // form left open behind it; returns the box's text, or null.
+        private static string SaveAndConvert(Host host, string path, Action<FrmCopy> done)
         {
             FrmSavePath save = Open<FrmSavePath>();
             Assert.NotNull(save);
             Assert.Equal(host.Folder + "book.mp3", save.TxtPath.Text);
             save.TxtPath.Text = path;
             Assert.Equal(4, save.CboQuality.SelectedIndex);
-            save.OkBtn.PerformClick();
-            Pump(() => Open<FrmCopy>() != null, 300);
+            string message = null;
+            Run(form =>
+            {
+                if (form == save)
+                    save.OkBtn.PerformClick();
+                else if (form is FrmCopy copy)
+                    done(copy);
+                else if (form.GetType().Name == "MessageBoxForm")
+                {
+                    message = (string)form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                    form.Close();
+                }
+                else if (message != null)
+                    form.Close();
+            }, 120);
+            return message;
         }
 
         [Theory]
         [InlineData(".mp3")]
         [InlineData(".ogg")]
         [InlineData(".wav")]
+        [InlineData("")]
         public void TranStr_SavesAndConvertsAShortText(string ext)
         {
             var host = new Host();
-            host.Output.TranStr("Dr. Smith reads this short text. It is converted to audio.");
-            string path = host.Folder + "speech" + ext;
-            SaveAndConvert(host, path);
+            host.Output.TranStr(string.Concat(Enumerable.Repeat("Dr. Smith reads this short text. It is converted to audio. ", 3)));
+            string path = ext == "" ? "" : host.Folder + "speech" + ext;
+            Environment.SetEnvironmentVariable("PATH", Path.Combine(Root, "stubs") + ":" + Environment.GetEnvironmentVariable("PATH"));
+            string message = SaveAndConvert(host, path, copy => copy.NaIconButton1.PerformClick());
+            if (ext == "")
+            {
+                Assert.Equal("The file path is not valid.", message);
+                Assert.Empty(Directory.GetFiles(host.Folder));
+                return;
+            }
 
+            Assert.Null(message);
             Assert.True(File.Exists(path));
             Assert.True(new FileInfo(path).Length > 1000);
-            Assert.Equal(new object[] { "SAFT8kHz16BitMono", 4, host.Folder }, host.Closed);
+            Assert.Equal(new object[] { "SAFT22kHz16BitMono", 4, host.Folder }, host.Closed);
             Assert.True(host.Complete);
             Assert.Equal(ext == ".wav", File.Exists(host.Folder + "speech.wav"));
             if (ext == ".mp3")
@@ -84,11 +121,6 @@ namespace DallaRix.Tests
                 using (var file = TagLib.File.Create(path))
                     Assert.True(file.Properties.Duration.TotalSeconds > 1);
             }
-
-            FrmCopy copy = Open<FrmCopy>();
-            Environment.SetEnvironmentVariable("PATH", Path.Combine(Root, "stubs") + ":" + Environment.GetEnvironmentVariable("PATH"));
-            copy.NaIconButton1.PerformClick();
-            Pump(() => Application.OpenForms.Count == 0, 10);
         }
 
         [Fact]
@@ -109,11 +141,9 @@ namespace DallaRix.Tests
             Assert.EndsWith("dog.", ModGlobal.g_strSplitText[0]);
             Assert.InRange(ModGlobal.g_strSplitText[0].Length, text.Length / 2 - 50, text.Length / 2 + 50);
 
-            SaveAndConvert(host, host.Folder + "long.wav");
+            SaveAndConvert(host, host.Folder + "long.wav", copy => copy.closebtn.PerformClick());
             Assert.True(File.Exists(host.Folder + "long[0].wav"));
             Assert.True(File.Exists(host.Folder + "long[1].wav"));
-            Open<FrmCopy>().closebtn.PerformClick();
-            Pump(() => Application.OpenForms.Count == 0, 10);
         }
     
         [Fact]

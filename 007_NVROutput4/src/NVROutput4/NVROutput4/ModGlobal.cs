@@ -87,7 +87,7 @@ namespace NVROutput4
 
 		public static string GetForder(string path)
 		{
-			return System.IO.Path.GetDirectoryName(path);
+			return string.IsNullOrWhiteSpace(path) ? "" : System.IO.Path.GetDirectoryName(path);
 		}
 	}
 }
