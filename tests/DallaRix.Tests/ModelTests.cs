@@ -112,10 +112,13 @@ namespace DallaRix.Tests
             dr = manager.PeList[0];
             manager.updtePEditor("Mr", "Mister", dr);
             Assert.Equal("Mister Smith", manager.replacePEditorWord("Mr Smith"));
+            manager.addPEditor("New York City", "NYC");
+            manager.addPEditor("York", "Yorkshire");
+            Assert.Equal("Mister Smith left NYC for Yorkshire.", manager.replacePEditorWord("Mr Smith left New York City for York."));
             manager.deletePEditor(dr);
             CloseFile(manager);
             manager = new PEManager();
-            Assert.Equal(new[] { "st" }, manager.PeList.Select(p => p.SourceWord));
+            Assert.Equal(new[] { "st", "New York City", "York" }, manager.PeList.Select(p => p.SourceWord));
             CloseFile(manager);
         }
 
@@ -158,7 +161,9 @@ namespace DallaRix.Tests
             settings.Speed = "3";
             settings.IsOnline = true;
             settings.SetEverything("Custom", "x");
+            settings.FontBold = settings.FontItalic = settings.FontStrikethru = settings.FontUnderline = true;
             var again = new NaSettings();
+            Assert.Equal((true, true, true, true), (again.FontBold, again.FontItalic, again.FontStrikethru, again.FontUnderline));
             Assert.Equal("3", again.Speed);
             Assert.True(again.IsOnline);
             Assert.Equal("x", again.GetEverything("Custom", "d"));

@@ -795,6 +795,8 @@ namespace DallaRixModel
 
             get
             {
+                if (root.Element("FontBold") != null)
+                    _FontBold = Convert.ToBoolean(root.Element("FontBold").FirstAttribute.Value);
                 return _FontBold;
             }
             set
@@ -844,6 +846,8 @@ namespace DallaRixModel
 
             get
             {
+                if (root.Element("FontItalic") != null)
+                    _FontItalic = Convert.ToBoolean(root.Element("FontItalic").FirstAttribute.Value);
                 return _FontItalic;
             }
             set
@@ -865,6 +869,8 @@ namespace DallaRixModel
 
             get
             {
+                if (root.Element("FontStrikethru") != null)
+                    _FontStrikethru = Convert.ToBoolean(root.Element("FontStrikethru").FirstAttribute.Value);
                 return _FontStrikethru;
             }
             set
@@ -885,6 +891,8 @@ namespace DallaRixModel
 
             get
             {
+                if (root.Element("FontUnderline") != null)
+                    _FontUnderline = Convert.ToBoolean(root.Element("FontUnderline").FirstAttribute.Value);
                 return _FontUnderline;
             }
             set

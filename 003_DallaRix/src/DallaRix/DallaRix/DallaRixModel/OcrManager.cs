@@ -220,7 +220,7 @@ namespace DallaRixModel
         {
             foreach(OcrImage image in ocr.Images)
             {
-                if (image.Path == path)
+                if (image.Path == ocr.FolderPath + "//" + System.IO.Path.GetFileName(path))
                 {
                     deleteImage(image,ocr);
                     break;

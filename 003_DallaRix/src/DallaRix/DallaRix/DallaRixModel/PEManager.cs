@@ -137,6 +137,8 @@ namespace DallaRixModel
             {
                 for (int i = 0; i < replaceList.Count();i++ )//分段替换句子中的单词
                 {
+                    if (replaceList[i].sourcePos < index)//与已替换的词重叠则跳过
+                        continue;
                     try
                     {
                         replacedWord = replacedWord + sourceWord.Substring(index, replaceList[i].sourcePos - index) + replaceList[i].replaceWord;
