@@ -78,6 +78,8 @@ namespace DallaRix.Tests
                 Assert.Equal(2, tts.Dictionaries.Cast<BabDictionary>().Count());
                 Assert.Equal(BabTtsError.E_BABTTS_NOERROR, original.Unload());
                 Assert.Equal(1, tts.Dictionaries.Count);
+                original.Dispose();
+                original.Dispose();
             }
         }
 

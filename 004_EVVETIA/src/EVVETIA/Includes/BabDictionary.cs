@@ -21,6 +21,7 @@ namespace BriteNia.BabTTSNet
 		private unsafe void FreeHandle()
 		{
 			Marshal.FreeHGlobal(new IntPtr(m_dicohandle));
+			m_dicohandle = null;
 		}
 		public unsafe BabTtsError Unload()
 		{
