@@ -137,6 +137,10 @@ namespace NVROutput4
                     {
                         break;
                     }
+                    if (num < bufferByte.Length)
+                    {
+                        dataBuff = new float[(int)waveFormat.nChannels - 1 + 1, num / (bufferByte.Length / 1024)];
+                    }
                     if (this.Mp3ConvertProgressEvent != null)
                     {
                         this.Mp3ConvertProgressEvent.Invoke(checked((int)fileStream.Position), checked((int)fileStream.Length));
@@ -149,7 +153,7 @@ namespace NVROutput4
                         {
                             if (flag)
                             {
-                                int num3 = bufferByte.Length - 1;
+                                int num3 = dataBuff.GetLength(1) - 1;
                                 for (num2 = 0; num2 <= num3; num2++)
                                 {
                                     dataBuff[0, num2] = (float)(unchecked((double)(bufferByte[num2] - 128)) / 128.0);
@@ -159,7 +163,7 @@ namespace NVROutput4
                             else
                             {
                                 Buffer.BlockCopy(bufferByte, 0, bufferShort, 0, num);
-                                int num3 = bufferShort.Length - 1;
+                                int num3 = dataBuff.GetLength(1) - 1;
                                 for (num2 = 0; num2 <= num3; num2++)
                                 {
                                     dataBuff[0, num2] = (float)(unchecked((double)bufferShort[num2]) / 32768.0);
@@ -169,7 +173,7 @@ namespace NVROutput4
                         }
                         else if (flag)
                         {
-                            int num3 = bufferByte.Length - 1;
+                            int num3 = dataBuff.GetLength(1) * 2 - 1;
                             num4 = 0;
                             while (num4 <= num3)
                             {
@@ -182,7 +186,7 @@ namespace NVROutput4
                         else
                         {
                             Buffer.BlockCopy(bufferByte, 0, bufferShort, 0, num);
-                            int num3 = bufferShort.Length - 1;
+                            int num3 = dataBuff.GetLength(1) * 2 - 1;
                             num4 = 0;
                             while (num4 <= num3)
                             {

@@ -124,6 +124,7 @@ namespace NVROutput4
 				if (File.Exists(path))
 				{
 					this.Resdic_Image.Add(path, Image.FromFile(path));
+					this.Resdic_IdlePath.Remove(path);
 				}
 				else
 				{
@@ -144,6 +145,7 @@ namespace NVROutput4
 					XmlDocument xmlDocument2 = new XmlDocument();
 					xmlDocument2.Load(path);
 					this.Resdic_Xml.Add(path, xmlDocument2);
+					this.Resdic_IdlePath.Remove(path);
 				}
 				else
 				{
@@ -162,6 +164,7 @@ namespace NVROutput4
 				if (this.dg != null)
 				{
 					this.Resdic_Obj.Add(path, RuntimeHelpers.GetObjectValue(this.dg(path, objtype)));
+					this.Resdic_IdlePath.Remove(path);
 				}
 				else
 				{

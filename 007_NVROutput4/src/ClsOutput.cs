@@ -120,6 +120,7 @@ namespace NVROutput4
 		}
 		public void TranStr(string OutputStr)
 		{
+			StartConvertEvent?.Invoke();
 			ModGlobal.NewForms();
 			ModGlobal.Output_Initializing.Show();
 			System.Windows.Forms.Application.DoEvents();

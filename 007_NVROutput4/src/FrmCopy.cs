@@ -61,6 +61,8 @@ namespace NVROutput4
 				{
 					components.Dispose();
 				}
+				if (disposing && this.BackgroundImage != null)
+					this.BackgroundImage.Dispose();
 			}
 			finally
 			{

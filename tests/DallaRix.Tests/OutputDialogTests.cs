@@ -63,8 +63,8 @@ namespace DallaRix.Tests
             Assert.True(DateTime.Now <= deadline);
         }
 
-        // Clicks OK on the save dialog with path, then hands FrmCopy to done. A message box is read and closed, then the
-        // form left open behind it; returns the box's text, or null.
+        // Clicks OK on the save dialog with path, then hands FrmCopy to done. A message box is read and closed, then any
+        // form still open after it; returns the box's text, or null.
         private static string SaveAndConvert(Host host, string path, Action<FrmCopy> done)
         {
             FrmSavePath save = Open<FrmSavePath>();
@@ -95,17 +95,26 @@ namespace DallaRix.Tests
         [InlineData(".ogg")]
         [InlineData(".wav")]
         [InlineData("")]
-        public void TranStr_SavesAndConvertsAShortText(string ext)
+        [InlineData(".mp3", true)]
+        public void TranStr_SavesAndConvertsAShortText(string ext, bool targetIsAFolder = false)
         {
             var host = new Host();
             host.Output.TranStr(string.Concat(Enumerable.Repeat("Dr. Smith reads this short text. It is converted to audio. ", 3)));
             string path = ext == "" ? "" : host.Folder + "speech" + ext;
+            if (targetIsAFolder)
+                Directory.CreateDirectory(path);
             Environment.SetEnvironmentVariable("PATH", Path.Combine(Root, "stubs") + ":" + Environment.GetEnvironmentVariable("PATH"));
             string message = SaveAndConvert(host, path, copy => copy.NaIconButton1.PerformClick());
             if (ext == "")
             {
                 Assert.Equal("The file path is not valid.", message);
                 Assert.Empty(Directory.GetFiles(host.Folder));
+                return;
+            }
+            if (targetIsAFolder)
+            {
+                Assert.Equal("The audio file could not be converted.", message);
+                Assert.True(File.Exists(host.Folder + "speech.wav"));
                 return;
             }
 
@@ -160,6 +169,10 @@ namespace DallaRix.Tests
             Assert.True(ModDisplay.IsAbbWordFinish("st", "st", 1));
             Assert.False(ModDisplay.IsAbbWordFinish("first", "st", 4));
             Assert.False(ModDisplay.IsAbbWordFinish("stop", "st", 1));
+
+            ModGlobal.g_strFolderPath = ModGlobal.GetForder(typeof(ClsOutput).Assembly.Location);
+            ModDisplay.GetReplaceStr("   ");
+            Assert.Null(ModDisplay.ReplacedStrArray);
         }
 
         [Fact]
@@ -182,6 +195,8 @@ namespace DallaRix.Tests
             cache.PreLoad(later, ClsCache.LoadTypes.Image, ClsCache.LoadModes.Idle);
             cache.SetObjLoadCallback((path, type) => type + ":" + path);
             cache.PreLoad("key", ClsCache.LoadTypes.Obj, ClsCache.LoadModes.Idle, "text");
+            cache.PreLoad(Path.Combine(images, "close_up.png"), ClsCache.LoadTypes.Image, ClsCache.LoadModes.Idle);
+            Assert.Equal(30, cache.AcquireImage(Path.Combine(images, "close_up.png")).Width);
             Application.RaiseIdle(EventArgs.Empty);
             File.Delete(later);
             Assert.Equal(419, cache.AcquireImage(later).Width);
@@ -217,6 +232,8 @@ namespace DallaRix.Tests
             Assert.EndsWith("/Naturalsoft/Settings", paths.ConfigPath());
             paths.SetpathbyReg("/srv/settings");
             Assert.Equal("/srv/settings/a.xml", paths.ConfigPath("a.xml"));
+            paths.SetpathbyReg("/srv/other");
+            Assert.Equal("/srv/other/a.xml", paths.ConfigPath("a.xml"));
             Microsoft.Win32.Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Dallarix11", false);
 
             Assert.Equal(Path.GetTempPath() + "x.wav", paths.TempPath("x.wav"));

@@ -80,6 +80,15 @@ namespace DallaRix.Tests
             voice.Speak("Hello big world", EnglishKey(voice), 0, TempFile(".wav"));
             Assert.Equal(new[] { (0, 5), (6, 3), (10, 5) }, words);
             Assert.Equal(ClsVoice.Status.Ready, voice.GetStatus());
+
+            int british = voice.Voices().First(v => v.language == "English_United_Kingdom").key;
+            string chosen = TempFile(".wav"), kept = TempFile(".wav");
+            voice.Speak("Good day, how are you today?", british, 0, chosen);
+            voice.Speak("Good day, how are you today?", filename: kept);
+            Assert.InRange(new FileInfo(kept).Length, 0.9 * new FileInfo(chosen).Length, 1.1 * new FileInfo(chosen).Length);
+            voice.Volumne = 0;
+            voice.Speak("Good day", filename: kept);
+            Assert.All(File.ReadAllBytes(kept).Skip(46), b => Assert.Equal(0, b));
         }
 
         [Fact]
@@ -135,6 +144,8 @@ namespace DallaRix.Tests
         [Theory]
         [InlineData("SAFT22kHz16BitMono")]
         [InlineData("SAFT16kHz8BitStereo")]
+        [InlineData("SAFT22kHz8BitMono")]
+        [InlineData("SAFT22kHz16BitStereo")]
         public void ConvertWavToOgg_WritesVorbisWithComments(string format)
         {
             string wav = SpeakToFile("Converting speech to an Ogg file.", format);
@@ -148,6 +159,7 @@ namespace DallaRix.Tests
                 Assert.Equal("Book", file.Tag.Album);
                 Assert.Empty(file.Tag.Performers);
                 Assert.Equal(format.Contains("Stereo") ? 2 : 1, file.Properties.AudioChannels);
+                Assert.InRange(file.Properties.Duration.TotalSeconds - ReadWave(wav).GetDuration(), -0.002, 0.002);
                 Assert.InRange(file.Properties.Duration.TotalSeconds, 0.5 * ReadWave(wav).GetDuration(), 2 * ReadWave(wav).GetDuration());
             }
         }

@@ -105,12 +105,13 @@ namespace NVROutput4
         {
             Microsoft.Win32.RegistryKey rootKey;
 
-            rootKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Dallarix11\settingpath", false);
+            rootKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Dallarix11\settingpath", true);
             if (rootKey == null)
             {
                 rootKey = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Dallarix11\settingpath");
-                SetDefaultValue(rootKey, path);
             }
+            using (rootKey)
+                SetDefaultValue(rootKey, path);
         }
 
         public string GetPathbyReg()

@@ -470,6 +470,8 @@ namespace NVROutput4
             {
                 if (disposing && this.components != null)
                     this.components.Dispose();
+                if (disposing && this.currentlyAnimating)
+                    this.StopAnimate();
             }
             finally
             {

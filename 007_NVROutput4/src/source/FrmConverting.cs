@@ -50,6 +50,8 @@ namespace NVROutput4
             {
                 if (disposing && components != null)
                     components.Dispose();
+                if (disposing && this.BackgroundImage != null)
+                    this.BackgroundImage.Dispose();
             }
             finally
             {
@@ -357,6 +359,7 @@ namespace NVROutput4
             catch (Exception ex)
             {
                 Interaction.MsgBox("The file path is not valid.", MsgBoxStyle.OkOnly, "DallaRix");
+                this.BeginInvoke(new MethodInvoker(this.Close));
                 return;
             }
             this.convertisok = false;
@@ -453,6 +456,7 @@ namespace NVROutput4
                         }
                         catch (Exception exce)
                         {
+                            Shell_End(true);
                             ConvertSimpleRet = 7;
                             return (int)ConvertSimpleRet;
                         }
@@ -490,6 +494,7 @@ namespace NVROutput4
                         }
                         catch (Exception exce)
                         {
+                            Shell_End(true);
                             ConvertSimpleRet = 7;
                             return (int)ConvertSimpleRet;
                         }
@@ -594,7 +599,13 @@ namespace NVROutput4
 
         private void Shell_End(bool HasError)
         {
-            deltempwav(tempwavpath);
+            if (HasError)
+            {
+                this.Invoke(new MethodInvoker(() => Interaction.MsgBox("The audio file could not be converted.", MsgBoxStyle.OkOnly, "DallaRix")));
+                m_bCancel = true;
+            }
+            else
+                deltempwav(tempwavpath);
             if (m_bCancel)
             {
                 this.convertisok = true;

@@ -319,6 +319,11 @@ namespace NVROutput4
 		public static void GetReplaceStr(string txtStr)
 		{
 			ModDisplay.SourceStrArray = ModDisplay.SplitSenStr(txtStr);
+			if (ModDisplay.SourceStrArray == null)
+			{
+				ModDisplay.ReplacedStrArray = null;
+				return;
+			}
 			int num = Information.UBound(ModDisplay.SourceStrArray, 1);
 			int i = 0;
 			while (i <= num)

@@ -86,6 +86,7 @@ namespace NVROutput4
                         num3 = numval;
                         break;
                     }
+                    num3 = numval + 1;
                 }
             }
             cursorPos = num4;

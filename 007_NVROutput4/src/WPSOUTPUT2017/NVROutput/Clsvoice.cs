@@ -78,7 +78,7 @@ namespace NVROutput4
                             if (string.Compare(_voicelist[i].id, value.id, false) == 0)
                             {
                                 _voice = _voicelist[i];
-                                _voiceindex = i;
+                                _voiceindex = _voicelist[i].key;
                                 if (!_voice.isnetvoice)
                                     _spvoice.Voice = _spvoice.GetVoices("", "").Item(_voiceindex);
                             }
@@ -103,6 +103,8 @@ namespace NVROutput4
                         }
 
                         //by key 找真实的语言项目
+                        if (_voicelist[this.GetIndexByVoiceKey(value)].key != value)
+                            return;
                         _voiceindex = value;
                         _voice = _voicelist[this.GetIndexByVoiceKey(value)];
                         _spvoice.Voice = _spvoice.GetVoices("", "").Item(_voiceindex);
@@ -319,9 +321,14 @@ namespace NVROutput4
             return lst.ToArray();
         }
 
-        public void Speak(string text, int voiceindex = 0, int rate = -1000, string filename = null, string fileformat = "SAFT22kHz16BitMono")
+        public void Speak(string text, int voiceindex = -1000, int rate = -1000, string filename = null, string fileformat = "SAFT22kHz16BitMono")
         {
+            SpeechLib.SpVoice lastvoice = _spvoice;
             _spvoice = new SpeechLib.SpVoice();
+            _spvoice.Voice = lastvoice.Voice;
+            _spvoice.Rate = lastvoice.Rate;
+            _spvoice.Volume = lastvoice.Volume;
+            _spvoice.SynchronousSpeakTimeout = lastvoice.SynchronousSpeakTimeout;
 
             if (_currentStatus != Status.Ready)
             {
@@ -943,6 +950,10 @@ namespace NVROutput4
             else if (string.Compare(k, "042a", false) == 0)
             {
                 return "Vietnamese";
+            }
+            else if (k.Length < 4)
+            {
+                return this.GetLocalVoiceLanguageName("0" + k);
             }
             else
             {
