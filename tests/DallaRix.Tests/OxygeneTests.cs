@@ -16,6 +16,9 @@ namespace DallaRix.Tests
         public string Join(string a, string b = "-") { return a + b; }
         public string Join(int a) { return "int"; }
         public int Sum(params int[] values) { return values.Sum(); }
+        public int Head(int first, params int[] rest) { return first; }
+        public string Opt(string s = "x", int n = 0) { return s + n; }
+        public string Kind<T>(T value) { return typeof(T).Name; }
         public static int Twice(int x) { return 2 * x; }
         public string Pick(long a, int b) { return "long,int"; }
         public string Pick(int a, long b) { return "int,long"; }
@@ -47,6 +50,9 @@ namespace DallaRix.Tests
             Assert.Equal("ab", Run(Call(OxygeneBinderFlags.None, "Join", 2), sample, "a", "b"));
             Assert.Equal("int", Run(Call(OxygeneBinderFlags.None, "Join", 1), sample, 3));
             Assert.Equal(6, Run(Call(OxygeneBinderFlags.None, "Sum", 3), sample, 1, 2, 3));
+            Assert.Equal(0, Run(Call(OxygeneBinderFlags.None, "Sum", 0), sample));
+            Assert.Equal("x5", Run(Call(OxygeneBinderFlags.None, "Opt", 1), sample, 5));
+            Assert.Equal("Object", Run(OxygeneBinder.InvokeMember(OxygeneBinderFlags.None, "Kind", new[] { typeof(object) }, Args(1)), sample, 5));
         }
 
         [Fact]
@@ -75,6 +81,7 @@ namespace DallaRix.Tests
             Assert.Null(Run(Call(OxygeneBinderFlags.RequireSomething, "Nope", 0), new Sample()));
             var noMatch = Assert.Throws<OxygeneBinderException>(() => Run(Call(OxygeneBinderFlags.None, "Twice", 1), new Sample(), "x"));
             Assert.Equal("no overload with these parameters", noMatch.Message);
+            Assert.Throws<OxygeneBinderException>(() => Run(Call(OxygeneBinderFlags.None, "Head", 0), new Sample()));
         }
 
         [Fact]
@@ -93,6 +100,7 @@ namespace DallaRix.Tests
             Assert.Equal("a1", Run(OxygeneBinder.BinaryOperation(OxygeneBinderFlags.None, ExpressionType.Add, null, null), "a", 1));
             Assert.Equal(true, Run(OxygeneBinder.BinaryOperation(OxygeneBinderFlags.None, ExpressionType.GreaterThan, null, null), 5, 2.5));
             Assert.Equal(1, Run(OxygeneBinder.BinaryOperation(OxygeneBinderFlags.None, ExpressionType.Modulo, null, null), 7, 3));
+            Assert.Equal(false, Run(OxygeneBinder.BinaryOperation(OxygeneBinderFlags.None, ExpressionType.Equal, null, null), new Exception(), new ArgumentException()));
             var ex = Assert.Throws<OxygeneBinderException>(() => Run(OxygeneBinder.BinaryOperation(OxygeneBinderFlags.None, ExpressionType.Modulo, null, null), 7.0, 3));
             Assert.Equal("Invalid operands", ex.Message);
         }

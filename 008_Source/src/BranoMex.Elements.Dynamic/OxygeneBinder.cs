@@ -19,7 +19,6 @@ public class OxygeneGetMemberBinder: GetMemberBinder
 {
   OxygeneBinderFlags fFlags;
   Type[] fTypeArgs;
-  String fName;
   
     public OxygeneGetMemberBinder(OxygeneBinderFlags aFlags, String aName, int aCount, Type[] aTypeArgs): base(aName, true)
     {
@@ -30,7 +29,7 @@ public class OxygeneGetMemberBinder: GetMemberBinder
     public override DynamicMetaObject FallbackGetMember(DynamicMetaObject target, DynamicMetaObject errorSuggestion)
     {
       OxygeneGetMemberBinder self = this;
-      fName = self.Name;
+      String fName = self.Name;
       List<MethodBase> lMembers;
 
       if ((OxygeneBinderFlags.StaticCall & fFlags) != 0)
@@ -45,7 +44,7 @@ public class OxygeneGetMemberBinder: GetMemberBinder
           fName = lDefaultMemberAttr.MemberName;
         }
 
-        var lField = lInstance.GetField( self.Name, BindingFlags.Static | BindingFlags.Public | BindingFlags.IgnoreCase);
+        var lField = lInstance.GetField( fName, BindingFlags.Static | BindingFlags.Public | BindingFlags.IgnoreCase);
         if (lField != null)
         {
           Expression lResult = Expression.Field(null, lField);
@@ -89,7 +88,7 @@ public class OxygeneGetMemberBinder: GetMemberBinder
           fName = lDefaultMemberAttr.MemberName;
         }
 
-        var lField = lInstance.GetField( self.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.IgnoreCase);
+        var lField = lInstance.GetField( fName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.IgnoreCase);
         if (lField != null)
         {
           Expression lResult = Expression.Field(Expression.Convert(target.Expression, target.LimitType), lField);
@@ -163,7 +162,6 @@ public class OxygeneSetMemberBinder: SetMemberBinder
 {
   OxygeneBinderFlags fFlags;
   Type[] fTypeArgs;
-  String fName;
   
     public OxygeneSetMemberBinder(OxygeneBinderFlags aFlags, String aName, int aCount, Type[] aTypeArgs): base(aName, true)
     {
@@ -174,7 +172,7 @@ public class OxygeneSetMemberBinder: SetMemberBinder
     public override DynamicMetaObject FallbackSetMember(DynamicMetaObject target, DynamicMetaObject value, DynamicMetaObject errorSuggestion)
     {
       OxygeneSetMemberBinder self = this;
-      fName = self.Name;
+      String fName = self.Name;
       List<MethodBase> lMembers;
 
       if ((OxygeneBinderFlags.StaticCall & fFlags) != 0)
@@ -189,7 +187,7 @@ public class OxygeneSetMemberBinder: SetMemberBinder
           fName = lDefaultMemberAttr.MemberName;
         }
 
-        var lField = lInstance.GetField( self.Name, BindingFlags.Static | BindingFlags.Public | BindingFlags.IgnoreCase);
+        var lField = lInstance.GetField( fName, BindingFlags.Static | BindingFlags.Public | BindingFlags.IgnoreCase);
         if (lField != null)
         {
           Expression lResult = Expression.Assign(Expression.Field(null, lField), OxygeneBinder.IntConvert(value.Expression, value.LimitType, lField.FieldType));
@@ -217,7 +215,7 @@ public class OxygeneSetMemberBinder: SetMemberBinder
           fName = lDefaultMemberAttr.MemberName;
         }
 
-        var lField = lInstance.GetField( self.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.IgnoreCase);
+        var lField = lInstance.GetField( fName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.IgnoreCase);
         if (lField != null)
         {
           Expression lResult = Expression.Assign(Expression.Field(Expression.Convert(target.Expression, target.LimitType), lField), OxygeneBinder.IntConvert(value.Expression, value.LimitType, lField.FieldType));

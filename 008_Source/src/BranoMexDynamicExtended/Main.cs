@@ -73,7 +73,9 @@ namespace BranoMex.Oxygene.Dynamic
         }
         else
         {
-          // we have some pex args. They are optional.
+          // we have some pex args. They are optional. All params before them without a default must be provided.
+          if (args.Length < lParamCount - 1 - lOffset)
+            continue;
           lIsParams = true;
         }
 
@@ -108,6 +110,7 @@ namespace BranoMex.Oxygene.Dynamic
             {
               lParamsPos++;
               lArgParams = true;
+              i--; // try the same argument on the next parameter
             }
           }
 
@@ -154,6 +157,8 @@ namespace BranoMex.Oxygene.Dynamic
 
       List<Expression> rParams = null;
       var rPex = aPosibilities[lBest];
+      if ((aTypeArgs != null) && (aTypeArgs.Length > 0))
+        rPex = ((MethodInfo)rPex).MakeGenericMethod(aTypeArgs);
       var sParams = rPex.GetParameters();
       var rArgs = new Expression[sParams.Length];
       var ParamIdx = lMatches[lBest];
@@ -177,10 +182,10 @@ namespace BranoMex.Oxygene.Dynamic
       if (rParams != null) 
         rArgs[rArgs.Length-1] = Expression.NewArrayInit(sParams[sParams.Length - 1].ParameterType.GetElementType(), rParams);
 
-      // add default values for the rest
+      // add default values for the rest, and an empty array for params without values
       for (int i=rArgs.Length-1; i>= 0; i--)
         if (rArgs[i] == null) 
-          rArgs[i] = Expression.Constant(sParams[i].RawDefaultValue, sParams[i].ParameterType);
+          rArgs[i] = sParams[i].IsDefined(typeof(ParamArrayAttribute), false) ? (Expression)Expression.NewArrayInit(sParams[i].ParameterType.GetElementType()) : Expression.Constant(sParams[i].RawDefaultValue, sParams[i].ParameterType);
 
       return new Tuple<System.Reflection.MethodBase, Expression[], Expression>(rPex, rArgs, null);
     }
@@ -605,7 +610,7 @@ namespace BranoMex.Oxygene.Dynamic
             fName = lDefP.MemberName;
           }
 
-          var lFld = lType.GetField(Name, BindingFlags.IgnoreCase | BindingFlags.Static | BindingFlags.Public);
+          var lFld = lType.GetField(fName, BindingFlags.IgnoreCase | BindingFlags.Static | BindingFlags.Public);
           if ((args.Length == ((OxygeneBinderFlags.Getter & fFlags) != 0 ? 0 : 1)) && (lFld != null))
           {
             Expression lRes;
@@ -667,7 +672,7 @@ namespace BranoMex.Oxygene.Dynamic
             fName = lDefP.MemberName;
           }
 
-          var lFld = lType.GetField(Name, BindingFlags.IgnoreCase | BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public);
+          var lFld = lType.GetField(fName, BindingFlags.IgnoreCase | BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public);
           if ((args.Length == ((OxygeneBinderFlags.Getter & fFlags) != 0 ? 0 : 1)) && (lFld != null))
           {
             Expression lRes;

@@ -8,9 +8,9 @@ namespace BranoMex.Oxygene.Dynamic {
 
         private Type GetBestType(Type aLeft, Type aRight) {
             if(aLeft.IsAssignableFrom(aRight))
-                return aRight;
-            if(aRight.IsAssignableFrom(aLeft))
                 return aLeft;
+            if(aRight.IsAssignableFrom(aLeft))
+                return aRight;
             //not the nicest way to do this but it sure is fast
             int lTypePrec, lRTypePrec;
             bool lIsUnsigned = false;
