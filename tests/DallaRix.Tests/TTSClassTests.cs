@@ -70,9 +70,14 @@ namespace DallaRix.Tests
             Assert.Equal((2, 16000), (info.nChannels, info.nSamplesPerSec));
             Assert.True(info.GetDuration() > 0.5);
             Assert.Equal(new[] { (0, 5), (6, 3), (10, 5) }, words);
-            Assert.NotEmpty(ends);
-            Assert.DoesNotContain(true, ends);
+            Assert.Equal(new[] { false }, ends);
             Assert.Equal(clsTTS.Status.Ready, tts.GetStatus());
+
+            long size = new FileInfo(path).Length;
+            tts.Speak("Hello again");
+            Assert.Equal(size, new FileInfo(path).Length);
+            Assert.Equal(new[] { false, false }, ends);
+            new clsTTS().Speak("Hello", filename: TempWave());
         }
 
         [Fact]
@@ -107,10 +112,16 @@ namespace DallaRix.Tests
             Assert.Equal(clsTTS.Status.Speaking, tts.GetStatus());
             Assert.True(done.WaitOne(60000));
             Thread.Sleep(200);
-            Assert.DoesNotContain(true, ends);
+            Assert.Equal(new[] { false }, ends);
             var info = new WaveInfo();
             info.GetWaveHeaderInfo(path);
             Assert.True(info.GetDuration() > 60);
+
+            long size = new FileInfo(path).Length;
+            done.Reset();
+            tts.BeginSpeak("Hello again");
+            Assert.True(done.WaitOne(10000));
+            Assert.Equal(size, new FileInfo(path).Length);
         }
 
         [Fact]
@@ -121,8 +132,7 @@ namespace DallaRix.Tests
             tts.EndSpeak();
             Assert.True(done.WaitOne(10000));
             Thread.Sleep(200);
-            Assert.Contains(true, ends);
-            Assert.DoesNotContain(false, ends);
+            Assert.Equal(new[] { true }, ends);
             Assert.Equal(clsTTS.Status.Ready, tts.GetStatus());
             var info = new WaveInfo();
             info.GetWaveHeaderInfo(path);

@@ -108,7 +108,7 @@ namespace TTSClass
                                 _voiceindex = i;
                                 if (_voice.isnetvoice == false)
                                 {
-                                    _spvoice.Voice = _spvoice.GetVoices("", "").Item(_voiceindex);
+                                    _spvoice.Voice = _spvoice.GetVoices("", "").Item(_voice.key);
                                 }
                             }
                         }
@@ -133,7 +133,7 @@ namespace TTSClass
                         _voice = _voicelist[value];
                         if (_voice.isnetvoice == false)
                         {
-                            _spvoice.Voice = _spvoice.GetVoices("", "").Item(_voiceindex);
+                            _spvoice.Voice = _spvoice.GetVoices("", "").Item(_voice.key);
                         }
                     }
                 }
@@ -468,7 +468,7 @@ namespace TTSClass
                 {
                     Rate = rate;
                 }
-                if (Voice.isnetvoice == false)
+                if (Voice == null || Voice.isnetvoice == false)
                 {
                     if (filename != null)
                     {
@@ -506,6 +506,7 @@ namespace TTSClass
                     {
                         cpFileStream.Close();
                         cpFileStream = null;
+                        _spvoice.AudioOutputStream = null;
                         this._currentStatus = Status.Ready;
                         this._canPause = true;
                         if (_isManualStop)
@@ -606,6 +607,7 @@ namespace TTSClass
                         _spvoice.WaitUntilDone(-1);
                         cpFileStream.Close();
                         cpFileStream = null;
+                        _spvoice.AudioOutputStream = null;
                         this._currentStatus = Status.Ready;
                         this._canPause = true;
                         if (this._isManualStop)
@@ -643,6 +645,7 @@ namespace TTSClass
             _isManualStop = true;
             if (_currentStatus == Status.Ready)
             {
+                _isManualStop = false;
                 this.writelog("return");
             }
             else
@@ -683,7 +686,7 @@ namespace TTSClass
         {
             if (_currentStatus != Status.Pausing)
             {
-                if (Voice.isnetvoice == false)
+                if (Voice == null || Voice.isnetvoice == false)
                 {
                     _spvoice.Pause();
                     this._currentStatus = Status.Pausing;
@@ -700,7 +703,7 @@ namespace TTSClass
         {
             if (_currentStatus != Status.Speaking)
             {
-                if (Voice.isnetvoice == false)
+                if (Voice == null || Voice.isnetvoice == false)
                 {
                     if (_spvoice.Status.RunningState == SpeechRunState.SRSEDone)
                     {
@@ -750,14 +753,17 @@ namespace TTSClass
         {
             RegistryKey registry_name = Registry.LocalMachine.OpenSubKey("SOFTWARE", false);
             RegistryKey registry = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Dallarix10", false);
-            if (registry == null)
+            registry_name?.Close();
+            if (registry == null || registry.GetValue("apppath") == null)
             {
+                registry?.Close();
                 return Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\NaturalSoft\Settings";
             }
             else
             {
                 string vaule = null;
                 vaule = registry.GetValue("apppath").ToString();
+                registry.Close();
                 return vaule;
             }
         }
@@ -768,7 +774,7 @@ namespace TTSClass
         private void _spvoice_EndStream(int StreamNumber, object StreamPosition)
         {
             this.writelog("EndStream");
-            if (this._currentStatus != Status.Pausing)
+            if (this._currentStatus != Status.Pausing && cpFileStream == null)//写文件时由打开文件的一方关闭文件并报告结束
             {
                 this._currentStatus = Status.Ready;
                 if (cpFileStream != null)
@@ -1083,7 +1089,7 @@ namespace TTSClass
                 case "400a":
                     return "Spanish_Bolivia";
                 case "440a":
-                    return "Spanish_Bolivia";
+                    return "Spanish_El_Salvador";
                 case "480a":
                     return "Spanish_Honduras";
                 case "4c0a":
@@ -1095,7 +1101,7 @@ namespace TTSClass
                 case "441":
                     return "Swahili";
                 case "041d":
-                    return "Afrikaans";
+                    return "Swedish";
                 case "081d":
                     return "Swedish";
                 case "449":
@@ -1117,6 +1123,8 @@ namespace TTSClass
                 case "042a":
                     return "Vietnamese";
             }
+            if (tmp_key.Length < 4)
+                return GetLocalVoiceLanguageName("0" + tmp_key);
             return "";
         }
         #endregion
