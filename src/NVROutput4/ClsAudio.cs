@@ -82,9 +82,9 @@ namespace NVROutput4
                 Stream stream = fileStream;
                 Lame.WaveFormat waveFormat = WaveFile.ReadHeader(ref stream);
                 fileStream = (FileStream)stream;
-                fileStream.Seek((long)waveFormat.dataPosition, SeekOrigin.Begin);
+                fileStream.Seek(waveFormat.dataPosition, SeekOrigin.Begin);
                 Xiph.Easy.OggVorbis.OggVorbisEncoderSetup oggVorbisEncoderSetup = new Xiph.Easy.OggVorbis.OggVorbisEncoderSetup();
-                oggVorbisEncoderSetup.Channels = (int)waveFormat.nChannels;
+                oggVorbisEncoderSetup.Channels = waveFormat.nChannels;
                 oggVorbisEncoderSetup.SampleRate = waveFormat.nSamplesPerSec;
                 if (id3.InfoTitle != null)
                 {
@@ -111,94 +111,94 @@ namespace NVROutput4
                     oggVorbisEncoderSetup.Comments.AddTag("DESCRIPTION", id3.InfoComments);
                 }
                 oggVorbisEncoderSetup.BitRate = Xiph.Easy.OggVorbis.VorbisBitrates.VariableBitrate(OggKbps);
-                FileStream stream2 = new FileStream(targetFileName, FileMode.Create);
-                Xiph.Easy.AudioEncoderState encorder = oggVorbisEncoderSetup.StartEncode(stream2);
-                bool flag = true;
-                if ((int)waveFormat.wBitsPerSample == 16)
+                FileStream targetStream = new FileStream(targetFileName, FileMode.Create);
+                Xiph.Easy.AudioEncoderState encoder = oggVorbisEncoderSetup.StartEncode(targetStream);
+                bool is8Bit = true;
+                if (waveFormat.wBitsPerSample == 16)
                 {
-                    flag = false;
+                    is8Bit = false;
                 }
                 byte[] bufferByte;
-                if (flag)
+                if (is8Bit)
                 {
-                    bufferByte = new byte[1024 * (int)waveFormat.nChannels - 1 + 1];
+                    bufferByte = new byte[1024 * waveFormat.nChannels];
                 }
                 else
                 {
-                    bufferByte = new byte[1024 * (int)waveFormat.nChannels * 2 - 1 + 1];
+                    bufferByte = new byte[1024 * waveFormat.nChannels * 2];
                 }
-                short[] bufferShort = new short[1024 * (int)waveFormat.nChannels - 1 + 1];
-                float[,] dataBuff = new float[(int)waveFormat.nChannels - 1 + 1, 1024];
-                int num;
+                short[] bufferShort = new short[1024 * waveFormat.nChannels];
+                float[,] dataBuff = new float[waveFormat.nChannels, 1024];
+                int bytesRead;
                 while (true)
                 {
-                    num = fileStream.Read(bufferByte, 0, bufferByte.Length);
-                    if (num <= 0)
+                    bytesRead = fileStream.Read(bufferByte, 0, bufferByte.Length);
+                    if (bytesRead <= 0)
                     {
                         break;
                     }
-                    if (num < bufferByte.Length)
+                    if (bytesRead < bufferByte.Length)
                     {
-                        dataBuff = new float[(int)waveFormat.nChannels - 1 + 1, num / (bufferByte.Length / 1024)];
+                        dataBuff = new float[waveFormat.nChannels, bytesRead / (bufferByte.Length / 1024)];
                     }
                     if (this.Mp3ConvertProgressEvent != null)
                     {
                         this.Mp3ConvertProgressEvent.Invoke(checked((int)fileStream.Position), checked((int)fileStream.Length));
                     }
-                    int num2;
-                    int num4;
+                    int frame;
+                    int sample;
                     checked
                     {
-                        if ((int)waveFormat.nChannels == 1)
+                        if (waveFormat.nChannels == 1)
                         {
-                            if (flag)
+                            if (is8Bit)
                             {
-                                int num3 = dataBuff.GetLength(1) - 1;
-                                for (num2 = 0; num2 <= num3; num2++)
+                                int lastFrame = dataBuff.GetLength(1) - 1;
+                                for (frame = 0; frame <= lastFrame; frame++)
                                 {
-                                    dataBuff[0, num2] = (float)(unchecked((double)(bufferByte[num2] - 128)) / 128.0);
+                                    dataBuff[0, frame] = (float)((bufferByte[frame] - 128) / 128.0);
                                 }
-                                encorder.Write(dataBuff);
+                                encoder.Write(dataBuff);
                             }
                             else
                             {
-                                Buffer.BlockCopy(bufferByte, 0, bufferShort, 0, num);
-                                int num3 = dataBuff.GetLength(1) - 1;
-                                for (num2 = 0; num2 <= num3; num2++)
+                                Buffer.BlockCopy(bufferByte, 0, bufferShort, 0, bytesRead);
+                                int lastFrame = dataBuff.GetLength(1) - 1;
+                                for (frame = 0; frame <= lastFrame; frame++)
                                 {
-                                    dataBuff[0, num2] = (float)(unchecked((double)bufferShort[num2]) / 32768.0);
+                                    dataBuff[0, frame] = (float)(bufferShort[frame] / 32768.0);
                                 }
-                                encorder.Write(dataBuff);
+                                encoder.Write(dataBuff);
                             }
                         }
-                        else if (flag)
+                        else if (is8Bit)
                         {
-                            int num3 = dataBuff.GetLength(1) * 2 - 1;
-                            num4 = 0;
-                            while (num4 <= num3)
+                            int lastSample = dataBuff.GetLength(1) * 2 - 1;
+                            sample = 0;
+                            while (sample <= lastSample)
                             {
-                                dataBuff[0, (int)Math.Round((double)num4 / 2.0)] = (float)(unchecked((double)(bufferByte[num4] - 128)) / 128.0);
-                                dataBuff[1, (int)Math.Round((double)num4 / 2.0)] = (float)(unchecked((double)(bufferByte[num4 + 1] - 128)) / 128.0);
-                                num4 += 2;
+                                dataBuff[0, (int)Math.Round(sample / 2.0)] = (float)((bufferByte[sample] - 128) / 128.0);
+                                dataBuff[1, (int)Math.Round(sample / 2.0)] = (float)((bufferByte[sample + 1] - 128) / 128.0);
+                                sample += 2;
                             }
-                            encorder.Write(dataBuff);
+                            encoder.Write(dataBuff);
                         }
                         else
                         {
-                            Buffer.BlockCopy(bufferByte, 0, bufferShort, 0, num);
-                            int num3 = dataBuff.GetLength(1) * 2 - 1;
-                            num4 = 0;
-                            while (num4 <= num3)
+                            Buffer.BlockCopy(bufferByte, 0, bufferShort, 0, bytesRead);
+                            int lastSample = dataBuff.GetLength(1) * 2 - 1;
+                            sample = 0;
+                            while (sample <= lastSample)
                             {
-                                dataBuff[0, (int)Math.Round((double)num4 / 2.0)] = (float)(unchecked((double)bufferShort[num4]) / 32768.0);
-                                dataBuff[1, (int)Math.Round((double)num4 / 2.0)] = (float)(unchecked((double)bufferShort[num4 + 1]) / 32768.0);
-                                num4 += 2;
+                                dataBuff[0, (int)Math.Round(sample / 2.0)] = (float)(bufferShort[sample] / 32768.0);
+                                dataBuff[1, (int)Math.Round(sample / 2.0)] = (float)(bufferShort[sample + 1] / 32768.0);
+                                sample += 2;
                             }
-                            encorder.Write(dataBuff);
+                            encoder.Write(dataBuff);
                         }
                     }
                 }
-                encorder.Finish();
+                encoder.Finish();
                 fileStream.Close();
                 if (this.Mp3ConvertFinishEvent != null)
                 {
@@ -227,32 +227,32 @@ namespace NVROutput4
                 Stream stream = fileStream;
                 Lame.WaveFormat waveFormat = WaveFile.ReadHeader(ref stream);
                 fileStream = (FileStream)stream;
-                uint num4 = 0;
-                uint num3 = 0;
-                uint num2 = 0;
-                uint num = Lame.Lame_encDll.beInitStream(new Lame.BE_CONFIG(waveFormat, checked((uint)Mp3Kbps)), ref num4, ref num3, ref num2);
-                short[] bufferFloat = new short[checked((int)(unchecked((long)num4) - 1L) + 1)];
-                byte[] cry = new byte[checked((int)(unchecked((long)num3) - 1L) + 1)];
-                bool flag = true;
-                if ((int)waveFormat.wBitsPerSample == 16)
+                uint samplesPerChunk = 0;
+                uint outputBytes = 0;
+                uint lameStream = 0;
+                Lame.Lame_encDll.beInitStream(new Lame.BE_CONFIG(waveFormat, checked((uint)Mp3Kbps)), ref samplesPerChunk, ref outputBytes, ref lameStream);
+                short[] bufferShort = new short[checked((int)samplesPerChunk)];
+                byte[] mp3Buffer = new byte[checked((int)outputBytes)];
+                bool is8Bit = true;
+                if (waveFormat.wBitsPerSample == 16)
                 {
-                    flag = false;
+                    is8Bit = false;
                 }
                 byte[] bufferByte;
-                if (flag)
+                if (is8Bit)
                 {
-                    bufferByte = new byte[checked((int)(unchecked((long)num4) - 1L) + 1)];
+                    bufferByte = new byte[checked((int)samplesPerChunk)];
                 }
                 else
                 {
-                    bufferByte = new byte[checked((int)(unchecked((long)num4) * 2L - 1L) + 1)];
+                    bufferByte = new byte[checked((int)(samplesPerChunk * 2L))];
                 }
-                FileStream stream2 = File.Open(targetFileName, FileMode.Create, FileAccess.Write);
-                fileStream.Seek((long)waveFormat.dataPosition, SeekOrigin.Begin);
+                FileStream targetStream = File.Open(targetFileName, FileMode.Create, FileAccess.Write);
+                fileStream.Seek(waveFormat.dataPosition, SeekOrigin.Begin);
                 while (true)
                 {
-                    int num5 = fileStream.Read(bufferByte, 0, bufferByte.Length);
-                    if (num5 <= 0)
+                    int bytesRead = fileStream.Read(bufferByte, 0, bufferByte.Length);
+                    if (bytesRead <= 0)
                     {
                         break;
                     }
@@ -260,29 +260,29 @@ namespace NVROutput4
                     {
                         this.Mp3ConvertProgressEvent.Invoke(checked((int)fileStream.Position), checked((int)fileStream.Length));
                     }
-                    int item = checked((int)Math.Round((double)num5 / 2.0));
-                    if (flag)
+                    int samples;
+                    if (is8Bit)
                     {
-                        item = num5;
-                        int num6 = num5 - 1;
-                        for (int i = 0; i <= num6; i++)
+                        samples = bytesRead;
+                        int lastSample = bytesRead - 1;
+                        for (int i = 0; i <= lastSample; i++)
                         {
-                            bufferFloat[i] = checked((short)Math.Round((float)(bufferByte[i] - 128) / 128.0 * 32767.0));
+                            bufferShort[i] = checked((short)Math.Round((float)(bufferByte[i] - 128) / 128.0 * 32767.0));
                         }
                     }
                     else
                     {
-                        item = checked((int)Math.Round((double)num5 / 2.0));
-                        Buffer.BlockCopy(bufferByte, 0, bufferFloat, 0, num5);
+                        samples = checked((int)Math.Round(bytesRead / 2.0));
+                        Buffer.BlockCopy(bufferByte, 0, bufferShort, 0, bytesRead);
                     }
-                    num = Lame.Lame_encDll.beEncodeChunk(num2, checked((uint)item), bufferFloat, cry, ref num3);
-                    stream2.Write(cry, 0, checked((int)num3));
+                    Lame.Lame_encDll.beEncodeChunk(lameStream, checked((uint)samples), bufferShort, mp3Buffer, ref outputBytes);
+                    targetStream.Write(mp3Buffer, 0, checked((int)outputBytes));
                 }
-                num = Lame.Lame_encDll.beDeinitStream(num2, cry, ref num3);
-                stream2.Write(cry, 0, checked((int)num3));
-                num = Lame.Lame_encDll.beCloseStream(num2);
+                Lame.Lame_encDll.beDeinitStream(lameStream, mp3Buffer, ref outputBytes);
+                targetStream.Write(mp3Buffer, 0, checked((int)outputBytes));
+                Lame.Lame_encDll.beCloseStream(lameStream);
                 fileStream.Close();
-                stream2.Close();
+                targetStream.Close();
                 if (id3.InfoTitle != null || id3.InfoYear != null || id3.InfoArtist != null || id3.InfoGenre != null || id3.InfoAlbum != null || id3.InfoComments != null)
                 {
                     UltraID3 ultraID = new UltraID3();
