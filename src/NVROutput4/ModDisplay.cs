@@ -52,7 +52,7 @@ namespace NVROutput4
 		};
 		public static void GetPosInText(string text, ref ModDisplay.WordPair[] wordList, ref ModDisplay.PosInfo[] posList)
 		{
-			int num;
+			int pos;
 			int count = 0;
 			try
 			{
@@ -67,7 +67,7 @@ namespace NVROutput4
 				{
 					XmlDocument xmlDocument = new XmlDocument();
 					xmlDocument.XmlResolver = null;
-					xmlDocument.Load(checked(ModGlobal.g_pepath + "PE.xml"));
+					xmlDocument.Load(ModGlobal.g_pepath + "PE.xml");
 					xmlElement = (XmlElement)xmlDocument.ChildNodes.Item(0);
 					if (xmlElement.ChildNodes.Count == 0)
 					{
@@ -75,8 +75,8 @@ namespace NVROutput4
 					}
 					else
 					{
-						int num2 = xmlElement.ChildNodes.Count - 1;
-						for (int i = 0; i <= num2; i++)
+						int lastIndex = xmlElement.ChildNodes.Count - 1;
+						for (int i = 0; i <= lastIndex; i++)
 						{
 							wordList = (ModDisplay.WordPair[])global::Microsoft.VisualBasic.CompilerServices.Utils.CopyArray(wordList, new ModDisplay.WordPair[i + 1]);
 							wordList[i].FindStr = xmlElement.ChildNodes.Item(i).ChildNodes[0].InnerText;
@@ -92,47 +92,46 @@ namespace NVROutput4
 				{
 					checked
 					{
-						ModDisplay.WordPair[] array = wordList;
-						for (int j = 0; j < array.Length; j++)
+						for (int j = 0; j < wordList.Length; j++)
 						{
-							ModDisplay.WordPair wordPair = array[j];
-							num = 1;
+							ModDisplay.WordPair wordPair = wordList[j];
+							pos = 1;
 							
-							while (num != 0)
+							while (pos != 0)
 							{
-								num = (int)Strings.InStr(num, text, wordPair.FindStr, CompareMethod.Binary);
-								if (num == 0)
+								pos = Strings.InStr(pos, text, wordPair.FindStr, CompareMethod.Binary);
+								if (pos == 0)
 								{
 									break;
 								}
-								if (!ModDisplay.IsAbbWordFinish(text, wordPair.FindStr, num))
+								if (!ModDisplay.IsAbbWordFinish(text, wordPair.FindStr, pos))
 								{
-									num++;
+									pos++;
 								}
 								else
 								{
 									if (wordPair.FindStr.Length > 1)
 									{
-										if (Operators.CompareString(Strings.Mid(text, num + 1, wordPair.FindStr.Length - 1), Strings.Mid(wordPair.FindStr, 2, wordPair.FindStr.Length - 1), false) != 0)
+										if (Operators.CompareString(Strings.Mid(text, pos + 1, wordPair.FindStr.Length - 1), Strings.Mid(wordPair.FindStr, 2, wordPair.FindStr.Length - 1), false) != 0)
 										{
 											continue;
 										}
 									}
 									posList = (ModDisplay.PosInfo[])global::Microsoft.VisualBasic.CompilerServices.Utils.CopyArray(posList, new ModDisplay.PosInfo[count + 1]);
-									posList[count].Position = (long)num;
+									posList[count].Position = pos;
 									posList[count].AbbWord = wordPair;
 									count++;
-									num++;
+									pos++;
 								}
 							}
 						}
 						if (posList != null)
 						{
-							int num2 = posList.Length - 2;
-							for (int k = 0; k <= num2; k++)
+							int secondLast = posList.Length - 2;
+							for (int k = 0; k <= secondLast; k++)
 							{
-								int num3 = posList.Length - 1;
-								for (int l = k; l <= num3; l++)
+								int last = posList.Length - 1;
+								for (int l = k; l <= last; l++)
 								{
 									if (posList[k].Position > posList[l].Position)
 									{
@@ -165,7 +164,7 @@ namespace NVROutput4
 		{
 			ModDisplay.XmlDoc = new XmlDocument();
 			ModDisplay.XmlDoc.XmlResolver = null;
-			ModDisplay.XmlDoc.Load(checked(System.IO.Path.Combine(ModGlobal.g_strFolderPath, "SS.xml")));
+			ModDisplay.XmlDoc.Load(System.IO.Path.Combine(ModGlobal.g_strFolderPath, "SS.xml"));
 			ModDisplay.XmlMain = (XmlElement)ModDisplay.XmlDoc.ChildNodes.Item(0);
 			if (ModDisplay.XmlMain.ChildNodes.Count == 0)
 			{
@@ -175,8 +174,8 @@ namespace NVROutput4
 			{
 				checked
 				{
-					int num = ModDisplay.XmlMain.ChildNodes.Count - 1;
-					for (int i = 0; i <= num; i++)
+					int lastIndex = ModDisplay.XmlMain.ChildNodes.Count - 1;
+					for (int i = 0; i <= lastIndex; i++)
 					{
 						ModDisplay.SenSeperations = (string[])global::Microsoft.VisualBasic.CompilerServices.Utils.CopyArray(ModDisplay.SenSeperations, new string[i + 1]);
 						ModDisplay.SenSeperations[i] = ModDisplay.XmlMain.ChildNodes.Item(i).InnerText;
@@ -188,7 +187,7 @@ namespace NVROutput4
 		{
 			ModDisplay.XmlDoc = new XmlDocument();
 			ModDisplay.XmlDoc.XmlResolver = null;
-			ModDisplay.XmlDoc.Load(checked(System.IO.Path.Combine(ModGlobal.g_strFolderPath, "CA.xml")));
+			ModDisplay.XmlDoc.Load(System.IO.Path.Combine(ModGlobal.g_strFolderPath, "CA.xml"));
 			ModDisplay.XmlMain = (XmlElement)ModDisplay.XmlDoc.ChildNodes.Item(0);
 			if (ModDisplay.XmlMain.ChildNodes.Count == 0)
 			{
@@ -198,8 +197,8 @@ namespace NVROutput4
 			{
 				checked
 				{
-					int num = ModDisplay.XmlMain.ChildNodes.Count - 1;
-					for (int i = 0; i <= num; i++)
+					int lastIndex = ModDisplay.XmlMain.ChildNodes.Count - 1;
+					for (int i = 0; i <= lastIndex; i++)
 					{
 						ModDisplay.WordCommonAbb = (string[])global::Microsoft.VisualBasic.CompilerServices.Utils.CopyArray(ModDisplay.WordCommonAbb, new string[i + 1]);
 						ModDisplay.WordCommonAbb[i] = ModDisplay.XmlMain.ChildNodes.Item(i).InnerText;
@@ -211,7 +210,7 @@ namespace NVROutput4
 		{
 			XmlDocument xmlDocument = new XmlDocument();
 			xmlDocument.XmlResolver = null;
-			xmlDocument.Load(checked(ModGlobal.g_pepath + "PE.xml"));
+			xmlDocument.Load(ModGlobal.g_pepath + "PE.xml");
 			ModDisplay.XmlMain = (XmlElement)xmlDocument.ChildNodes.Item(0);
 			if (ModDisplay.XmlMain.ChildNodes.Count == 0)
 			{
@@ -221,8 +220,8 @@ namespace NVROutput4
 			{
 				checked
 				{
-					int num = ModDisplay.XmlMain.ChildNodes.Count - 1;
-					for (int i = 0; i <= num; i++)
+					int lastIndex = ModDisplay.XmlMain.ChildNodes.Count - 1;
+					for (int i = 0; i <= lastIndex; i++)
 					{
 						ModDisplay.WordReplace = (ModDisplay.WordPair[])global::Microsoft.VisualBasic.CompilerServices.Utils.CopyArray(ModDisplay.WordReplace, new ModDisplay.WordPair[i + 1]);
 						ModDisplay.WordReplace[i].FindStr = ModDisplay.XmlMain.ChildNodes.Item(i).ChildNodes[0].InnerText;
@@ -233,10 +232,10 @@ namespace NVROutput4
 		}
 		public static string[] SplitSenStr(string StrSen)
 		{
-			int num = 0;
-			long num2 = 0;
+			int abbCount = 0;
+			long cursorPos = 0;
 			int count = 0;
-			string[] array = null;
+			string[] sentences = null;
 			if (ModDisplay.WordReplace == null)
 			{
 				ModDisplay.LoadWordXml();
@@ -251,29 +250,29 @@ namespace NVROutput4
 			}
 			if (!StringUtils.IsInStrArray("\n", ModDisplay.SenSeperations))
 			{
-                int num3 = Information.UBound(ModDisplay.SenSeperations, 1);
-                ModDisplay.SenSeperations = (string[])global::Microsoft.VisualBasic.CompilerServices.Utils.CopyArray(ModDisplay.SenSeperations, new string[checked(num3 + 1 + 1)]);
+                int lastSep = Information.UBound(ModDisplay.SenSeperations, 1);
+                ModDisplay.SenSeperations = (string[])global::Microsoft.VisualBasic.CompilerServices.Utils.CopyArray(ModDisplay.SenSeperations, new string[checked(lastSep + 1 + 1)]);
 				checked
 				{
-					ModDisplay.SenSeperations[num3 + 1] = "\n";
+					ModDisplay.SenSeperations[lastSep + 1] = "\n";
 				}
 			}
-			num = ModDisplay.WordCommonAbb.Length;
-			string[] array2 = (string[])ModDisplay.WordCommonAbb.Clone();
+			abbCount = ModDisplay.WordCommonAbb.Length;
+			string[] omitList = (string[])ModDisplay.WordCommonAbb.Clone();
 			checked
 			{
-				int num4 = ModDisplay.WordReplace.Length - 1;
-				for (int i = 0; i <= num4; i++)
+				int lastWord = ModDisplay.WordReplace.Length - 1;
+				for (int i = 0; i <= lastWord; i++)
 				{
-					array2 = (string[])global::Microsoft.VisualBasic.CompilerServices.Utils.CopyArray(array2, new string[num + i + 1]);
-					array2[num + i] = ModDisplay.WordReplace[i].FindStr;
+					omitList = (string[])global::Microsoft.VisualBasic.CompilerServices.Utils.CopyArray(omitList, new string[abbCount + i + 1]);
+					omitList[abbCount + i] = ModDisplay.WordReplace[i].FindStr;
 				}
 				while (true)
 				{
-					string cursorSentence = StringUtils.GetCursorSentence(ref num2, StrSen, array2, ModDisplay.SenSeperations);
-					bool flag = true;
-					int num5 = Strings.Len(cursorSentence) - 1;
-					for (int j = 0; j <= num5; j++)
+					string cursorSentence = StringUtils.GetCursorSentence(ref cursorPos, StrSen, omitList, ModDisplay.SenSeperations);
+					bool isBlank = true;
+					int lastChar = Strings.Len(cursorSentence) - 1;
+					for (int j = 0; j <= lastChar; j++)
 					{
 						if (!StringUtils.IsInStrArray(cursorSentence.Substring(j, 1), new string[]
 						{
@@ -282,28 +281,28 @@ namespace NVROutput4
 							"\t"
 						}))
 						{
-							flag = false;
+							isBlank = false;
 							break;
 						}
 					}
-					if (flag)
+					if (isBlank)
 					{
-						if (num2 == StrSen.Length)
+						if (cursorPos == StrSen.Length)
 						{
 							break;
 						}
-						num2++;
+						cursorPos++;
 					}
 					else if (cursorSentence != null)
 					{
-						array = (string[])global::Microsoft.VisualBasic.CompilerServices.Utils.CopyArray(array, new string[count + 1]);
-						array[count] = cursorSentence;
+						sentences = (string[])global::Microsoft.VisualBasic.CompilerServices.Utils.CopyArray(sentences, new string[count + 1]);
+						sentences[count] = cursorSentence;
 						count++;
-						if (num2 == StrSen.Length)
+						if (cursorPos == StrSen.Length)
 						{
 							break;
 						}
-						if (num2 == -1)
+						if (cursorPos == -1)
 						{
 							break;
 						}
@@ -314,7 +313,7 @@ namespace NVROutput4
 					}
 				}
 			}
-			return array;
+			return sentences;
 		}
 		public static void GetReplaceStr(string txtStr)
 		{
@@ -324,9 +323,9 @@ namespace NVROutput4
 				ModDisplay.ReplacedStrArray = null;
 				return;
 			}
-			int num = Information.UBound(ModDisplay.SourceStrArray, 1);
+			int lastIndex = Information.UBound(ModDisplay.SourceStrArray, 1);
 			int i = 0;
-			while (i <= num)
+			while (i <= lastIndex)
 			{
 				ModDisplay.ReplacedStrArray = (string[])Utils.CopyArray(ModDisplay.ReplacedStrArray, new string[checked(i + 1)]);
 				ModDisplay.ReplacedStrArray[i] = ModDisplay.InitReading(ModDisplay.SourceStrArray[i]);
@@ -349,20 +348,20 @@ namespace NVROutput4
 			};
 			if (pos >= text.Length)
 			{
-				result = (long)text.Length;
+				result = text.Length;
 			}
 			else
 			{
 				result = 0L;
-				int num = checked((int)pos);
-				int num2 = checked(text.Length - 1);
-				for (int i = num; i <= num2; i++)
+				int start = checked((int)pos);
+				int lastIndex = checked(text.Length - 1);
+				for (int i = start; i <= lastIndex; i++)
 				{
 					if (!StringUtils.IsInStrArray(StringUtils.GetCursorWord(i, text, separatorList), ModDisplay.WordCommonAbb))
 					{
 						if (StringUtils.IsInStrArray(text.Substring(i, 1), ModDisplay.DefaultSepSymbol))
 						{
-							result = (long)checked(i + 1);
+							result = checked(i + 1);
 							break;
 						}
 					}

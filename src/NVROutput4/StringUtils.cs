@@ -13,88 +13,87 @@ namespace NVROutput4
         public static string GetCursorSentence(ref long cursorPos, string text, string[] omitList, string[] senSeps)
         {
             int length;
-            long num4;
+            long sentenceEnd;
             if (cursorPos > text.Length | cursorPos < 0L)
             {
                 throw new ArgumentOutOfRangeException("pos");
             }
             length = text.Length;
-            var num3 = 0L;
-            num4 = length;
-            int numval = (int)cursorPos;
-            while (numval >= 0)
+            var sentenceStart = 0L;
+            sentenceEnd = length;
+            int pos = (int)cursorPos;
+            while (pos >= 0)
             {
-                if (numval == 0)
+                if (pos == 0)
                 {
-                    num3 = 0L;
+                    sentenceStart = 0L;
                     break;
                 }
-                if (IsInStrArray(text.Substring(numval - 1, 1), senSeps))
+                if (IsInStrArray(text.Substring(pos - 1, 1), senSeps))
                 {
-                    string item = text.Substring(numval - 1, 1);
-                    if (Operators.CompareString(item, ".", false) == 0)
+                    string separator = text.Substring(pos - 1, 1);
+                    if (Operators.CompareString(separator, ".", false) == 0)
                     {
-                        if (IsNumberPoint((int)Math.Round((double)(numval - 1)), text))
+                        if (IsNumberPoint(pos - 1, text))
                         {
-                            numval--;
+                            pos--;
                             continue;
                         }
-                        if (IsInStrArray(GetCursorWord((long)(numval - 1), text, DefaultWordSeps), omitList))
+                        if (IsInStrArray(GetCursorWord(pos - 1, text, DefaultWordSeps), omitList))
                         {
-                            numval--;
+                            pos--;
                             continue;
                         }
                     }
-                    num3 = numval;
+                    sentenceStart = pos;
                     break;
                 }
-                numval--;
+                pos--;
             }
 
-            int num2 = length;
-            for (numval = (int)cursorPos; numval <= num2; numval++)
+            for (pos = (int)cursorPos; pos <= length; pos++)
             {
-                if (numval == length)
+                if (pos == length)
                 {
-                    num4 = length;
+                    sentenceEnd = length;
                     break;
                 }
-                if (IsInStrArray(text.Substring(numval, 1), senSeps))
+                if (IsInStrArray(text.Substring(pos, 1), senSeps))
                 {
-                    string str2 = text.Substring(numval, 1);
-                    if (Operators.CompareString(str2, ".", false) == 0)
+                    string separator = text.Substring(pos, 1);
+                    if (Operators.CompareString(separator, ".", false) == 0)
                     {
-                        if (IsNumberPoint((int)Math.Round((double)numval), text))
+                        if (IsNumberPoint(pos, text))
                         {
                             continue;
                         }
-                        if (IsInStrArray(GetCursorWord((long)numval, text, DefaultWordSeps), omitList))
+                        if (IsInStrArray(GetCursorWord(pos, text, DefaultWordSeps), omitList))
                         {
                             continue;
                         }
                     }
-                    num4 = numval + 1;
+                    sentenceEnd = pos + 1;
                     break;
                 }
             }
-            for (numval = (int)num3; numval <= ((double)num4); numval++)
+            for (pos = (int)sentenceStart; pos <= sentenceEnd; pos++)
             {
-                if (numval < length)
+                if (pos < length)
                 {
-                    if (!IsInStrArray(text.Substring(numval, 1), DefaultWordSeps))
+                    if (!IsInStrArray(text.Substring(pos, 1), DefaultWordSeps))
                     {
-                        num3 = numval;
+                        sentenceStart = pos;
                         break;
                     }
-                    num3 = numval + 1;
+                    sentenceStart = pos + 1;
                 }
             }
-            cursorPos = num4;
-            if (num3 >= ((double)num4))
+            cursorPos = sentenceEnd;
+            if (sentenceStart >= sentenceEnd)
             {
                 return null;
             }
-            return text.Substring((int)Math.Round((double)num3), (int)Math.Round((double)(num4 - num3)));
+            return text.Substring((int)sentenceStart, (int)(sentenceEnd - sentenceStart));
         }
 
         private static bool IsNumberPoint(int pos, string text)
@@ -111,9 +110,9 @@ namespace NVROutput4
 
         public static bool IsInStrArray(string item, string[] list)
         {
-            foreach (string str2 in list)
+            foreach (string entry in list)
             {
-                if (Operators.CompareString(item, str2, false) == 0)
+                if (Operators.CompareString(item, entry, false) == 0)
                 {
                     return true;
                 }
@@ -123,39 +122,39 @@ namespace NVROutput4
 
         public static string GetCursorWord(long cursorPos, string text, string[] sepList)
         {
-            int num;
-            int num2 = 0;
-            int num3 = 0;
-            for (num = (int)Math.Round((double)cursorPos); num >= 0; num += -1)
+            int pos;
+            int wordStart = 0;
+            int wordEnd = 0;
+            for (pos = (int)cursorPos; pos >= 0; pos--)
             {
-                if (num == 0)
+                if (pos == 0)
                 {
-                    num2 = 0;
+                    wordStart = 0;
                     break;
                 }
-                if (IsInStrArray(text.Substring(num - 1, 1), sepList))
+                if (IsInStrArray(text.Substring(pos - 1, 1), sepList))
                 {
-                    num2 = (int)Math.Round((double)num);
+                    wordStart = pos;
                     break;
                 }
             }
             int length = text.Length;
-            for (num = (int)Math.Round((double)cursorPos); num <= length; num++)
+            for (pos = (int)cursorPos; pos <= length; pos++)
             {
-                if (num == text.Length)
+                if (pos == text.Length)
                 {
-                    num3 = text.Length;
+                    wordEnd = text.Length;
                     break;
                 }
-                if (IsInStrArray(text.Substring(num, 1), sepList))
+                if (IsInStrArray(text.Substring(pos, 1), sepList))
                 {
-                    num3 = num;
+                    wordEnd = pos;
                     break;
                 }
             }
-            if (num2 < num3)
+            if (wordStart < wordEnd)
             {
-                return text.Substring(num2, num3 - num2);
+                return text.Substring(wordStart, wordEnd - wordStart);
             }
             return "";
         }
