@@ -131,7 +131,7 @@ namespace NVROutput4
 			ModGlobal.output_FrmSavePath.MyformClosing += new FrmSavePath.MyformClosingEventHandler(saveFormClosed);
 			ModGlobal.Output_Converting.FormClosed += (sender, e) => ConvertCompleteEvent?.Invoke();
 			string text = ModGlobal.g_strOriginalText;
-			while (Strings.InStr((string)text, "  ") > 0 || Strings.InStr((string)text, "\t") > 0 || Strings.InStr((string)text, "\r") > 0 || Strings.InStr((string)text, "\n") > 0)
+			while (Strings.InStr(text, "  ") > 0 || Strings.InStr(text, "\t") > 0 || Strings.InStr(text, "\r") > 0 || Strings.InStr(text, "\n") > 0)
 			{
 				text = Strings.Replace(text, "  ", " ", 1);
 				text = Strings.Replace(text, "\t", " ", 1);

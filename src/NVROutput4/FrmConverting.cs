@@ -33,13 +33,13 @@ namespace NVROutput4
         private int mindex;
         private bool convertisok;
         private string tempwavpath;
-        [AccessedThroughProperty("ss")]
-        private ClsAudio _ss;
+        [AccessedThroughProperty("audio")]
+        private ClsAudio _audio;
 
         public FrmConverting()
         {
             Load += FrmConverting_Load;
-            this.ss = new ClsAudio();
+            this.audio = new ClsAudio();
             InitializeComponent();
         }
 
@@ -312,12 +312,12 @@ namespace NVROutput4
             }
         }
 
-        private ClsAudio ss
+        private ClsAudio audio
         {
             [DebuggerNonUserCode()]
             get
             {
-                return this._ss;
+                return this._audio;
             }
 
             [MethodImpl(MethodImplOptions.Synchronized)]
@@ -326,16 +326,16 @@ namespace NVROutput4
             {
                 ClsAudio.Mp3ConvertFinishEventHandler value2 = this.Shell_End;
                 ClsAudio.Mp3ConvertProgressEventHandler value3 = this.Shell_Progress;
-                if ((this._ss != null))
+                if ((this._audio != null))
                 {
-                    this._ss.Mp3ConvertFinish -= value2;
-                    this._ss.Mp3ConvertProgress -= value3;
+                    this._audio.Mp3ConvertFinish -= value2;
+                    this._audio.Mp3ConvertProgress -= value3;
                 }
-                this._ss = value;
-                if ((this._ss != null))
+                this._audio = value;
+                if ((this._audio != null))
                 {
-                    this._ss.Mp3ConvertFinish += value2;
-                    this._ss.Mp3ConvertProgress += value3;
+                    this._audio.Mp3ConvertFinish += value2;
+                    this._audio.Mp3ConvertProgress += value3;
                 }
             }
         }
@@ -345,8 +345,7 @@ namespace NVROutput4
             Control.CheckForIllegalCrossThreadCalls = false;
             try
             {
-                Image im = Image.FromFile(global::NVROutput4.ModGlobal.g_backImage + "co_bg2.png");
-                this.BackgroundImage = im;
+                this.BackgroundImage = Image.FromFile(ModGlobal.g_backImage + "co_bg2.png");
                 this.cancelbtn.SetImage(ModGlobal.g_backImage + "co_cancel_on.png", ModGlobal.g_backImage + "co_cancel_up.png", ModGlobal.g_backImage + "co_cancel_down.png");
                 if (System.IO.Directory.Exists(System.IO.Path.GetDirectoryName(ModGlobal.g_strOriginalPath)))
                 {
@@ -404,10 +403,9 @@ namespace NVROutput4
                 this.convertisok = true;
                 return 6;
             }
-            var withBlock = ss;
             switch (strExt ?? "")
             {
-                case var @case when @case == "wav":
+                case "wav":
                     {
                         this.mindex = checked(this.mindex + 1);
                         this.Invoke(new MethodInvoker(() =>
@@ -427,7 +425,7 @@ namespace NVROutput4
                         break;
                     }
 
-                case var case1 when case1 == "mp3":
+                case "mp3":
                     {
                         try
                         {
@@ -446,26 +444,26 @@ namespace NVROutput4
                             if (ModGlobal.g_nSplitNum == 1)
                             {
                                 tempwavpath = strAudioPath + ".wav";
-                                withBlock.ConvertWavToMp3(strAudioPath + ".wav", strAudioPath + ".mp3", ModGlobal.g_nMp3Ogg, mp3Info);
+                                audio.ConvertWavToMp3(strAudioPath + ".wav", strAudioPath + ".mp3", ModGlobal.g_nMp3Ogg, mp3Info);
                             }
                             else
                             {
                                 tempwavpath = strAudioPath + "[" + Conversions.ToString(index) + "].wav";
-                                withBlock.ConvertWavToMp3(strAudioPath + "[" + Conversions.ToString(index) + "].wav", strAudioPath + "[" + Conversions.ToString(index) + "].mp3", ModGlobal.g_nMp3Ogg, mp3Info);
+                                audio.ConvertWavToMp3(strAudioPath + "[" + Conversions.ToString(index) + "].wav", strAudioPath + "[" + Conversions.ToString(index) + "].mp3", ModGlobal.g_nMp3Ogg, mp3Info);
                             }
                         }
                         catch (Exception exce)
                         {
                             Shell_End(true);
                             ConvertSimpleRet = 7;
-                            return (int)ConvertSimpleRet;
+                            return ConvertSimpleRet;
                         }
 
                         ConvertSimpleRet = 5;
                         break;
                     }
 
-                case var case2 when case2 == "ogg":
+                case "ogg":
                     {
                         try
                         {
@@ -484,26 +482,26 @@ namespace NVROutput4
                             if (ModGlobal.g_nSplitNum == 1)
                             {
                                 tempwavpath = strAudioPath + ".wav";
-                                withBlock.ConvertWavToOgg(strAudioPath + ".wav", strAudioPath + ".ogg", (float)getoggbitrate(ModGlobal.g_nMp3Oggindex), mp3Info);
+                                audio.ConvertWavToOgg(strAudioPath + ".wav", strAudioPath + ".ogg", (float)getoggbitrate(ModGlobal.g_nMp3Oggindex), mp3Info);
                             }
                             else
                             {
                                 tempwavpath = strAudioPath + "[" + Conversions.ToString(index) + "].wav";
-                                withBlock.ConvertWavToOgg(strAudioPath + "[" + Conversions.ToString(index) + "].wav", strAudioPath + "[" + Conversions.ToString(index) + "].ogg", (float)getoggbitrate(ModGlobal.g_nMp3Oggindex), mp3Info);
+                                audio.ConvertWavToOgg(strAudioPath + "[" + Conversions.ToString(index) + "].wav", strAudioPath + "[" + Conversions.ToString(index) + "].ogg", (float)getoggbitrate(ModGlobal.g_nMp3Oggindex), mp3Info);
                             }
                         }
                         catch (Exception exce)
                         {
                             Shell_End(true);
                             ConvertSimpleRet = 7;
-                            return (int)ConvertSimpleRet;
+                            return ConvertSimpleRet;
                         }
 
                         ConvertSimpleRet = 5;
                         break;
                     }
             }
-            return (int)ConvertSimpleRet;
+            return ConvertSimpleRet;
         }
 
 

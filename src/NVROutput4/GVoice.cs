@@ -46,8 +46,8 @@ namespace NVROutput4
         {
             combo.Items.Clear();
 
-            int num = checked(G.VoiceLocal.Count - 1);
-            for (int i = 0; i <= num; i = checked(i + 1))
+            int lastIndex = checked(G.VoiceLocal.Count - 1);
+            for (int i = 0; i <= lastIndex; i = checked(i + 1))
             {
                 combo.Items.Add(G.VoiceLocal[i].shortshowname);
             }

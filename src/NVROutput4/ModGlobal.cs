@@ -76,13 +76,13 @@ namespace NVROutput4
 		public static void convertDragForm(Form lpForm)
 		{
 			ModGlobal.ReleaseCapture();
-			ModGlobal.SendMessage((int)lpForm.Handle, 161, 2, 0);
+			ModGlobal.SendMessage((int)lpForm.Handle, WM_NCLBUTTONDOWN, HTCAPTION, 0);
 		}
 
 		public static void DragForm(Form lpForm)
 		{
 			ModGlobal.ReleaseCapture();
-			ModGlobal.SendMessage((int)lpForm.Handle, 161, 2, 0);
+			ModGlobal.SendMessage((int)lpForm.Handle, WM_NCLBUTTONDOWN, HTCAPTION, 0);
 		}
 
 		public static string GetForder(string path)
