@@ -23,7 +23,7 @@ namespace NVROutput4
 			Immediate,
 			Idle
 		}
-		private ClsCache.ObjLoadCallback dg;
+		private ClsCache.ObjLoadCallback loadCallback;
 		private Dictionary<string, string> Resdic_IdlePath;
 		private Dictionary<string, Image> Resdic_Image;
 		private Dictionary<string, XmlDocument> Resdic_Xml;
@@ -48,9 +48,9 @@ namespace NVROutput4
 							xmlDocument.Load(current.Key);
 							this.Resdic_Xml.Add(current.Key, xmlDocument);
 						}
-						else if (this.dg != null)
+						else if (this.loadCallback != null)
 						{
-							this.Resdic_Obj.Add(current.Key, RuntimeHelpers.GetObjectValue(this.dg(current.Key, current.Value)));
+							this.Resdic_Obj.Add(current.Key, RuntimeHelpers.GetObjectValue(this.loadCallback(current.Key, current.Value)));
 						}
 					}
 				}
@@ -99,9 +99,9 @@ namespace NVROutput4
 				{
 					if (mode == ClsCache.LoadModes.Immediate)
 					{
-						if (this.dg != null)
+						if (this.loadCallback != null)
 						{
-							this.Resdic_Obj.Add(path, RuntimeHelpers.GetObjectValue(this.dg(path, objtype)));
+							this.Resdic_Obj.Add(path, RuntimeHelpers.GetObjectValue(this.loadCallback(path, objtype)));
 						}
 					}
 					else
@@ -114,11 +114,10 @@ namespace NVROutput4
 		}
 		public void SetObjLoadCallback(ClsCache.ObjLoadCallback cb)
 		{
-			this.dg = cb;
+			this.loadCallback = cb;
 		}
 		public Image AcquireImage(string path)
 		{
-			Image image;
 			if (!this.Resdic_Image.ContainsKey(path))
 			{
 				if (File.Exists(path))
@@ -128,52 +127,44 @@ namespace NVROutput4
 				}
 				else
 				{
-					image = null;
-					return image;
+					return null;
 				}
 			}
-			image = this.Resdic_Image[path];
-			return image;
+			return this.Resdic_Image[path];
 		}
 		public XmlDocument AcquireXml(string path)
 		{
-			XmlDocument xmlDocument;
 			if (!this.Resdic_Xml.ContainsKey(path))
 			{
 				if (File.Exists(path))
 				{
-					XmlDocument xmlDocument2 = new XmlDocument();
-					xmlDocument2.Load(path);
-					this.Resdic_Xml.Add(path, xmlDocument2);
+					XmlDocument xmlDocument = new XmlDocument();
+					xmlDocument.Load(path);
+					this.Resdic_Xml.Add(path, xmlDocument);
 					this.Resdic_IdlePath.Remove(path);
 				}
 				else
 				{
-					xmlDocument = null;
-					return xmlDocument;
+					return null;
 				}
 			}
-			xmlDocument = this.Resdic_Xml[path];
-			return xmlDocument;
+			return this.Resdic_Xml[path];
 		}
 		public object AcquireObj(string path, string objtype)
 		{
-			object result;
 			if (!this.Resdic_Obj.ContainsKey(path))
 			{
-				if (this.dg != null)
+				if (this.loadCallback != null)
 				{
-					this.Resdic_Obj.Add(path, RuntimeHelpers.GetObjectValue(this.dg(path, objtype)));
+					this.Resdic_Obj.Add(path, RuntimeHelpers.GetObjectValue(this.loadCallback(path, objtype)));
 					this.Resdic_IdlePath.Remove(path);
 				}
 				else
 				{
-					result = null;
-					return result;
+					return null;
 				}
 			}
-			result = this.Resdic_Obj[path];
-			return result;
+			return this.Resdic_Obj[path];
 		}
 		public void RemoveItem(string path)
 		{
@@ -196,7 +187,7 @@ namespace NVROutput4
 		}
 		public ClsCache()
 		{
-			this.dg = null;
+			this.loadCallback = null;
 			this.Resdic_IdlePath = new Dictionary<string, string>();
 			this.Resdic_Image = new Dictionary<string, Image>();
 			this.Resdic_Xml = new Dictionary<string, XmlDocument>();

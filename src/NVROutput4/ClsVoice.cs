@@ -243,7 +243,7 @@ namespace NVROutput4
             {
 
                 SpeechLib.ISpeechObjectTokens voiceobj;
-                voiceobj = voiceobj = _spvoice.GetVoices("", "");
+                voiceobj = _spvoice.GetVoices("", "");
                 if (voiceobj.Count > 0)
                 {
                     voicetotalcount = voiceobj.Count;
@@ -344,7 +344,7 @@ namespace NVROutput4
                 {
                     _canPause = false;
                     cpFileStream = new SpeechLib.SpFileStream();
-                    cpFileStream.Format.Type = (SpeechLib.SpeechAudioFormatType)Conversions.ToInteger(Enum.Parse(typeof(SpeechLib.SpeechAudioFormatType), fileformat));
+                    cpFileStream.Format.Type = (SpeechLib.SpeechAudioFormatType)Enum.Parse(typeof(SpeechLib.SpeechAudioFormatType), fileformat);
                     cpFileStream.Open(filename, SpeechLib.SpeechStreamFileMode.SSFMCreateForWrite);
                     _spvoice.AllowAudioOutputFormatChangesOnNextSet = false;
                     _spvoice.AudioOutputStream = cpFileStream;
