@@ -25,8 +25,7 @@ namespace BriteNia.BabTTSNet
 			public virtual bool MoveNext()
 			{
 				nIndex++;
-				int numLoaded = collection.NumLoaded;
-				return nIndex <= numLoaded;
+				return nIndex <= collection.NumLoaded;
 			}
 			public virtual object Current
 			{
@@ -34,11 +33,9 @@ namespace BriteNia.BabTTSNet
 				{
 					if (nIndex >= 1)
 					{
-						int numLoaded = collection.NumLoaded;
-						int index = nIndex;
-						if (index <= numLoaded)
+						if (nIndex <= collection.NumLoaded)
 						{
-							return collection[index];
+							return collection[nIndex];
 						}
 					}
 					throw new InvalidOperationException();
@@ -55,8 +52,8 @@ namespace BriteNia.BabTTSNet
 		[Description("Load a new dictionary")]
 		public BabDictionary Load(string filename)
 		{
-			uint dictHandle;
-			if (m_tts.DictLoad(out dictHandle, filename) != BabTtsError.E_BABTTS_NOERROR)
+			uint index;
+			if (m_tts.DictLoad(out index, filename) != BabTtsError.E_BABTTS_NOERROR)
 			{
 				return null;
 			}

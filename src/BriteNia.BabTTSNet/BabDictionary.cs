@@ -31,44 +31,32 @@ namespace BriteNia.BabTTSNet
 		public unsafe BabTtsError Save(string filename)
 		{
 			void* handle = *(void**)this.m_dicohandle;
-			BabTtsError lasterror = this.m_babtts.DictSave(handle, filename);
-			this.m_lasterror = lasterror;
-			return lasterror;
+			return this.m_lasterror = this.m_babtts.DictSave(handle, filename);
 		}
 		public unsafe BabTtsError Save()
 		{
 			void* handle = *(void**)this.m_dicohandle;
-			BabTtsError lasterror = this.m_babtts.DictSave(handle);
-			this.m_lasterror = lasterror;
-			return lasterror;
+			return this.m_lasterror = this.m_babtts.DictSave(handle);
 		}
 		public unsafe BabTtsError SetPassword(string Str1, string Str2)
 		{
 			void* handle = *(void**)this.m_dicohandle;
-			BabTtsError lasterror = this.m_babtts.DictSetPassword(handle, Str1, Str2);
-			this.m_lasterror = lasterror;
-			return lasterror;
+			return this.m_lasterror = this.m_babtts.DictSetPassword(handle, Str1, Str2);
 		}
 		public unsafe BabTtsError AddWord(string word, string transcription, BabTtsWordType wordtype)
 		{
 			void* handle = *(void**)this.m_dicohandle;
-			BabTtsError lasterror = this.m_babtts.DictAddWord(handle, word, transcription, wordtype);
-			this.m_lasterror = lasterror;
-			return lasterror;
+			return this.m_lasterror = this.m_babtts.DictAddWord(handle, word, transcription, wordtype);
 		}
 		public unsafe BabTtsError RemoveWord(string word)
 		{
 			void* handle = *(void**)this.m_dicohandle;
-			BabTtsError lasterror = this.m_babtts.DictRemoveWord(handle, word);
-			this.m_lasterror = lasterror;
-			return lasterror;
+			return this.m_lasterror = this.m_babtts.DictRemoveWord(handle, word);
 		}
 		public unsafe BabTtsError GetWordTrans(string word, out string transcription, out BabTtsWordType wordtype)
 		{
 			void* handle = *(void**)this.m_dicohandle;
-			BabTtsError lasterror = this.m_babtts.DictGetWordTrans(handle, word, out transcription, out wordtype);
-			this.m_lasterror = lasterror;
-			return lasterror;
+			return this.m_lasterror = this.m_babtts.DictGetWordTrans(handle, word, out transcription, out wordtype);
 		}
 		public unsafe int NumEntries
 		{
@@ -133,9 +121,7 @@ namespace BriteNia.BabTTSNet
 		internal unsafe BabTtsError GetEntry(uint dwIndex, ref string word)
 		{
 			void* handle = *(void**)this.m_dicohandle;
-			BabTtsError lasterror = this.m_babtts.DictGetEntry(handle, dwIndex, out word);
-			this.m_lasterror = lasterror;
-			return lasterror;
+			return this.m_lasterror = this.m_babtts.DictGetEntry(handle, dwIndex, out word);
 		}
 		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{

@@ -29,12 +29,11 @@ namespace BriteNia.BabTTSNet
 			{
 				get
 				{
-					int num;
-					if ((num = nIndex) >= 0)
+					if (nIndex >= 0)
 					{
-						if (num < collection.Count)
+						if (nIndex < collection.Count)
 						{
-							return collection[num];
+							return collection[nIndex];
 						}
 					}
 					throw new InvalidOperationException();

@@ -24,21 +24,18 @@ namespace BriteNia.BabTTSNet
 			[return: MarshalAs(UnmanagedType.U1)]
 			public virtual bool MoveNext()
 			{
-				int next = nIndex + 1;
-				nIndex = next;
-				return next < collection.NumLoaded;
+				nIndex++;
+				return nIndex < collection.NumLoaded;
 			}
 			public virtual object Current
 			{
 				get
 				{
-					int index = nIndex;
-					if (index >= 0)
+					if (nIndex >= 0)
 					{
-						BabPhonemes phonemes = collection;
-						if (index < phonemes.NumLoaded)
+						if (nIndex < collection.NumLoaded)
 						{
-							return phonemes[index];
+							return collection[nIndex];
 						}
 					}
 					throw new InvalidOperationException();
