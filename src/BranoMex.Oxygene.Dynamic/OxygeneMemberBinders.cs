@@ -28,23 +28,22 @@ public class OxygeneGetMemberBinder: GetMemberBinder
 
     public override DynamicMetaObject FallbackGetMember(DynamicMetaObject target, DynamicMetaObject errorSuggestion)
     {
-      OxygeneGetMemberBinder self = this;
-      String fName = self.Name;
+      String lName = Name;
       List<MethodBase> lMembers;
 
       if ((OxygeneBinderFlags.StaticCall & fFlags) != 0)
       {
         var lInstance = (Type)target.Value;
-        if (String.IsNullOrEmpty(fName))
+        if (String.IsNullOrEmpty(lName))
         {
           var lDefaultMemberAttr = (lInstance.GetCustomAttributes(typeof(DefaultMemberAttribute), true) as DefaultMemberAttribute[]).FirstOrDefault();
           if (lDefaultMemberAttr == null)
             throw new OxygeneBinderException(Properties.Resources.strNoDefaultProperty);
 
-          fName = lDefaultMemberAttr.MemberName;
+          lName = lDefaultMemberAttr.MemberName;
         }
 
-        var lField = lInstance.GetField( fName, BindingFlags.Static | BindingFlags.Public | BindingFlags.IgnoreCase);
+        var lField = lInstance.GetField( lName, BindingFlags.Static | BindingFlags.Public | BindingFlags.IgnoreCase);
         if (lField != null)
         {
           Expression lResult = Expression.Field(null, lField);
@@ -55,16 +54,16 @@ public class OxygeneGetMemberBinder: GetMemberBinder
           return new DynamicMetaObject(lResult, lRestrictions);
         }
 
-        lMembers = OxygeneInvokeMemberBinder.GetPropertyAccessors(lInstance, fName, true, false);
+        lMembers = OxygeneInvokeMemberBinder.GetPropertyAccessors(lInstance, lName, true, false);
 
         if (((OxygeneBinderFlags.GetMember & fFlags) != 0) && lMembers == null)
         {
           var lMethod = lInstance.GetMethods(BindingFlags.Static | BindingFlags.Public);
           if (lMethod != null)
-            lMethod = lMethod.Where(a => fName == a.Name).ToArray();
+            lMethod = lMethod.Where(a => lName == a.Name).ToArray();
 
           if ((lMethod == null) || (lMethod.Length == 0))
-            return OxygeneInvokeMemberBinder.Failure(target, null, errorSuggestion, String.Format(Properties.Resources.strNoPropertiesByThatName, fName, lInstance));
+            return OxygeneInvokeMemberBinder.Failure(target, null, errorSuggestion, String.Format(Properties.Resources.strNoPropertiesByThatName, lName, lInstance));
 
 
           lMembers = new List<MethodBase>();
@@ -74,21 +73,21 @@ public class OxygeneGetMemberBinder: GetMemberBinder
         }
 
         if (lMembers == null)
-          return OxygeneInvokeMemberBinder.Failure(target, null, errorSuggestion, String.Format(Properties.Resources.strNoPropertiesByThatName, fName, lInstance));
+          return OxygeneInvokeMemberBinder.Failure(target, null, errorSuggestion, String.Format(Properties.Resources.strNoPropertiesByThatName, lName, lInstance));
       }
       else
       {
         var lInstance = target.LimitType;
-        if (String.IsNullOrEmpty(fName))
+        if (String.IsNullOrEmpty(lName))
         {
           var lDefaultMemberAttr = (lInstance.GetCustomAttributes(typeof(DefaultMemberAttribute), true) as DefaultMemberAttribute[]).FirstOrDefault();
           if (lDefaultMemberAttr == null)
             return OxygeneInvokeMemberBinder.Failure(target, null, errorSuggestion, Properties.Resources.strNoDefaultProperty);
 
-          fName = lDefaultMemberAttr.MemberName;
+          lName = lDefaultMemberAttr.MemberName;
         }
 
-        var lField = lInstance.GetField( fName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.IgnoreCase);
+        var lField = lInstance.GetField( lName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.IgnoreCase);
         if (lField != null)
         {
           Expression lResult = Expression.Field(Expression.Convert(target.Expression, target.LimitType), lField);
@@ -99,16 +98,16 @@ public class OxygeneGetMemberBinder: GetMemberBinder
           return new DynamicMetaObject(lResult, lRestrictions);
         }
 
-        lMembers = OxygeneInvokeMemberBinder.GetPropertyAccessors(lInstance, fName, false, false);
+        lMembers = OxygeneInvokeMemberBinder.GetPropertyAccessors(lInstance, lName, false, false);
 
         if (((OxygeneBinderFlags.GetMember & fFlags) != 0) && lMembers == null)
         {
           var lMethod = lInstance.GetMethods(BindingFlags.Instance | BindingFlags.Public);
           if (lMethod != null)
-            lMethod = lMethod.Where(a => (a.Name == fName )).ToArray();
+            lMethod = lMethod.Where(a => (a.Name == lName )).ToArray();
 
           if ((lMethod == null) || (lMethod.Length == 0))
-            return OxygeneInvokeMemberBinder.Failure(target, null, errorSuggestion, String.Format(Properties.Resources.strNoPropertiesByThatName, fName, lInstance));
+            return OxygeneInvokeMemberBinder.Failure(target, null, errorSuggestion, String.Format(Properties.Resources.strNoPropertiesByThatName, lName, lInstance));
 
           lMembers = new List<MethodBase>();
 
@@ -117,7 +116,7 @@ public class OxygeneGetMemberBinder: GetMemberBinder
         }
 
         if (lMembers == null)
-          return OxygeneInvokeMemberBinder.Failure(target, null, errorSuggestion, String.Format(Properties.Resources.strNoPropertiesByThatName, fName, lInstance));
+          return OxygeneInvokeMemberBinder.Failure(target, null, errorSuggestion, String.Format(Properties.Resources.strNoPropertiesByThatName, lName, lInstance));
 
       }
       var lTuple = OxygeneInvokeMemberBinder.FindMatch(fTypeArgs, lMembers, new DynamicMetaObject[0]);
@@ -171,23 +170,22 @@ public class OxygeneSetMemberBinder: SetMemberBinder
 
     public override DynamicMetaObject FallbackSetMember(DynamicMetaObject target, DynamicMetaObject value, DynamicMetaObject errorSuggestion)
     {
-      OxygeneSetMemberBinder self = this;
-      String fName = self.Name;
+      String lName = Name;
       List<MethodBase> lMembers;
 
       if ((OxygeneBinderFlags.StaticCall & fFlags) != 0)
       {
         var lInstance = (Type)target.Value;
-        if (String.IsNullOrEmpty(fName))
+        if (String.IsNullOrEmpty(lName))
         {
           var lDefaultMemberAttr = (lInstance.GetCustomAttributes(typeof(DefaultMemberAttribute), true) as DefaultMemberAttribute[]).FirstOrDefault();
           if (lDefaultMemberAttr == null)
             throw new OxygeneBinderException(Properties.Resources.strNoDefaultProperty);
 
-          fName = lDefaultMemberAttr.MemberName;
+          lName = lDefaultMemberAttr.MemberName;
         }
 
-        var lField = lInstance.GetField( fName, BindingFlags.Static | BindingFlags.Public | BindingFlags.IgnoreCase);
+        var lField = lInstance.GetField( lName, BindingFlags.Static | BindingFlags.Public | BindingFlags.IgnoreCase);
         if (lField != null)
         {
           Expression lResult = Expression.Assign(Expression.Field(null, lField), OxygeneBinder.IntConvert(value.Expression, value.LimitType, lField.FieldType));
@@ -198,24 +196,24 @@ public class OxygeneSetMemberBinder: SetMemberBinder
           return new DynamicMetaObject(lResult, lRestrictions);
         }
 
-        lMembers = OxygeneInvokeMemberBinder.GetPropertyAccessors(lInstance, fName, true, true);
+        lMembers = OxygeneInvokeMemberBinder.GetPropertyAccessors(lInstance, lName, true, true);
 
         if (lMembers == null)
-          return OxygeneInvokeMemberBinder.Failure(target, new DynamicMetaObject[] {value}, errorSuggestion, String.Format(Properties.Resources.strNoPropertiesByThatName, fName, lInstance));
+          return OxygeneInvokeMemberBinder.Failure(target, new DynamicMetaObject[] {value}, errorSuggestion, String.Format(Properties.Resources.strNoPropertiesByThatName, lName, lInstance));
       }
       else
       {
         var lInstance = target.LimitType;
-        if (String.IsNullOrEmpty(fName))
+        if (String.IsNullOrEmpty(lName))
         {
           var lDefaultMemberAttr = (lInstance.GetCustomAttributes(typeof(DefaultMemberAttribute), true) as DefaultMemberAttribute[]).FirstOrDefault();
           if (lDefaultMemberAttr == null)
             return OxygeneInvokeMemberBinder.Failure(target, new DynamicMetaObject[] {value}, errorSuggestion, Properties.Resources.strNoDefaultProperty);
 
-          fName = lDefaultMemberAttr.MemberName;
+          lName = lDefaultMemberAttr.MemberName;
         }
 
-        var lField = lInstance.GetField( fName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.IgnoreCase);
+        var lField = lInstance.GetField( lName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.IgnoreCase);
         if (lField != null)
         {
           Expression lResult = Expression.Assign(Expression.Field(Expression.Convert(target.Expression, target.LimitType), lField), OxygeneBinder.IntConvert(value.Expression, value.LimitType, lField.FieldType));
@@ -226,10 +224,10 @@ public class OxygeneSetMemberBinder: SetMemberBinder
           return new DynamicMetaObject(lResult, lRestrictions);
         }
 
-        lMembers = OxygeneInvokeMemberBinder.GetPropertyAccessors(lInstance, fName, false, true);
+        lMembers = OxygeneInvokeMemberBinder.GetPropertyAccessors(lInstance, lName, false, true);
 
         if (lMembers == null)
-          return OxygeneInvokeMemberBinder.Failure(target, new DynamicMetaObject[] {value}, errorSuggestion, String.Format(Properties.Resources.strNoPropertiesByThatName, fName, lInstance));
+          return OxygeneInvokeMemberBinder.Failure(target, new DynamicMetaObject[] {value}, errorSuggestion, String.Format(Properties.Resources.strNoPropertiesByThatName, lName, lInstance));
       }
 
 
@@ -274,11 +272,9 @@ public class OxygeneConversionBinder : ConvertBinder
 {
     public override DynamicMetaObject FallbackConvert(DynamicMetaObject target, DynamicMetaObject errorSuggestion)
     {
-      OxygeneConversionBinder self = this;
-
       try
       {
-        return new DynamicMetaObject(OxygeneBinder.IntConvert(target.Expression, target.LimitType, self.Type), OxygeneBinder.Restrict(null, target));
+        return new DynamicMetaObject(OxygeneBinder.IntConvert(target.Expression, target.LimitType, Type), OxygeneBinder.Restrict(null, target));
       }
       catch (Exception ex)
       {
