@@ -477,7 +477,7 @@ namespace TTSClass
                         this.cpFileStream.Format.Type = (SpeechAudioFormatType)Enum.Parse(typeof(SpeechAudioFormatType), fileformat);
                         cpFileStream.Open(filename, SpeechStreamFileMode.SSFMCreateForWrite, false);
                         _spvoice.AllowAudioOutputFormatChangesOnNextSet = false;
-                        _spvoice.AudioOutputStream = (SpFileStream)cpFileStream;
+                        _spvoice.AudioOutputStream = cpFileStream;
                     }
                         string voicedis = _spvoice.Voice.GetDescription(0);
                     if (IsSupportXml)
@@ -543,8 +543,6 @@ namespace TTSClass
                 {
                     Rate = rate;
                 }
-                bool lsplaysave = false;
-
                 if (filename != null)
                 {
                     this._canPause = false;
@@ -552,7 +550,7 @@ namespace TTSClass
                     this.cpFileStream.Format.Type = (SpeechAudioFormatType)Enum.Parse(typeof(SpeechAudioFormatType), fileformat);
                     cpFileStream.Open(filename, SpeechStreamFileMode.SSFMCreateForWrite, true);
                     _spvoice.AllowAudioOutputFormatChangesOnNextSet = false;
-                    _spvoice.AudioOutputStream = (SpFileStream)cpFileStream;
+                    _spvoice.AudioOutputStream = cpFileStream;
                 }
                 _spvoice.AllowAudioOutputFormatChangesOnNextSet = false;
                 writelog("0");
@@ -652,7 +650,6 @@ namespace TTSClass
             {
                 this.writelog("4");
                 
-                    bool liner = false;
                     if (_currentStatus == Status.Pausing & _spvoice.Status.RunningState == SpeechRunState.SRSEDone)
                     {
                         _spvoice.Resume();
@@ -761,10 +758,9 @@ namespace TTSClass
             }
             else
             {
-                string vaule = null;
-                vaule = registry.GetValue("apppath").ToString();
+                string value = registry.GetValue("apppath").ToString();
                 registry.Close();
-                return vaule;
+                return value;
             }
         }
         #endregion
