@@ -15,8 +15,7 @@ namespace ClassLibrarySP
 
         public static IEnumerable<string> FilterAssistBoxItemsSource( string sbLastWords)
         {
-            IEnumerable<string> fac = ContentAssistSource.Where(s => s.ToUpper().StartsWith(sbLastWords.ToString().ToUpper()));
-            return fac;
+            return ContentAssistSource.Where(s => s.ToUpper().StartsWith(sbLastWords.ToUpper()));
         }
 
     }

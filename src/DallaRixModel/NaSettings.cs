@@ -136,18 +136,18 @@ namespace DallaRixModel
 
         public string GetEverything(string section, string defaultvar)
         {
-            string j;
+            string value;
             if (root.Element(section) == null)
             {
-                j = defaultvar;
+                value = defaultvar;
                 root.Add(new XElement(section, new XAttribute("value", defaultvar)));
                 root.Save(filePath);
             }
             else
-                j = root.Element(section).FirstAttribute.Value;
+                value = root.Element(section).FirstAttribute.Value;
 
 
-            return j;
+            return value;
         }
 
 

@@ -246,13 +246,12 @@ namespace DallaRixModel
                     }
                 }
             }
-            IEnumerable<ReplacePosition> orerList = null;
-            orerList = sourcePositions.OrderBy(items => items.sourcePos);
+            IEnumerable<ReplacePosition> orderedList = sourcePositions.OrderBy(items => items.sourcePos);
             int offset = 0;
             List<ReplacePosition> result = new List<ReplacePosition>();
-            foreach (ReplacePosition sourceposition_ in orerList)
+            foreach (ReplacePosition sourcePosition in orderedList)
             {
-                ReplacePosition writeable = sourceposition_;
+                ReplacePosition writeable = sourcePosition;
                 writeable.replacePos = writeable.sourcePos + offset;
                 result.Add(writeable);
                 offset += writeable.replaceWord.Length - writeable.sourceWord.Length;
