@@ -48,16 +48,15 @@ namespace DallaRix.Tests
             var timer = new Timer { Interval = 50, Enabled = true };
             timer.Tick += (sender, e) =>
             {
-                if (Application.OpenForms.Count == 0 || DateTime.Now > deadline)
+                // A listed form without a window (one whose window is being destroyed) takes no answer and counts as closed.
+                Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.IsHandleCreated);
+                if (form == null || DateTime.Now > deadline)
                 {
                     timer.Dispose();
                     Application.ExitThread();
                 }
                 else
-                {
-                    Form form = Application.OpenForms[Application.OpenForms.Count - 1];
                     form.BeginInvoke(new MethodInvoker(() => answer(form)));
-                }
             };
             Application.Run();
             Assert.True(DateTime.Now <= deadline);
