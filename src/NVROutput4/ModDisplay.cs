@@ -52,7 +52,7 @@ namespace NVROutput4
 		};
 		public static void GetPosInText(string text, ref ModDisplay.WordPair[] wordList, ref ModDisplay.PosInfo[] posList)
 		{
-			int pos;
+			int position;
 			int count = 0;
 			try
 			{
@@ -95,33 +95,33 @@ namespace NVROutput4
 						for (int j = 0; j < wordList.Length; j++)
 						{
 							ModDisplay.WordPair wordPair = wordList[j];
-							pos = 1;
+							position = 1;
 							
-							while (pos != 0)
+							while (position != 0)
 							{
-								pos = Strings.InStr(pos, text, wordPair.FindStr, CompareMethod.Binary);
-								if (pos == 0)
+								position = Strings.InStr(position, text, wordPair.FindStr, CompareMethod.Binary);
+								if (position == 0)
 								{
 									break;
 								}
-								if (!ModDisplay.IsAbbWordFinish(text, wordPair.FindStr, pos))
+								if (!ModDisplay.IsAbbWordFinish(text, wordPair.FindStr, position))
 								{
-									pos++;
+									position++;
 								}
 								else
 								{
 									if (wordPair.FindStr.Length > 1)
 									{
-										if (Operators.CompareString(Strings.Mid(text, pos + 1, wordPair.FindStr.Length - 1), Strings.Mid(wordPair.FindStr, 2, wordPair.FindStr.Length - 1), false) != 0)
+										if (Operators.CompareString(Strings.Mid(text, position + 1, wordPair.FindStr.Length - 1), Strings.Mid(wordPair.FindStr, 2, wordPair.FindStr.Length - 1), false) != 0)
 										{
 											continue;
 										}
 									}
 									posList = (ModDisplay.PosInfo[])global::Microsoft.VisualBasic.CompilerServices.Utils.CopyArray(posList, new ModDisplay.PosInfo[count + 1]);
-									posList[count].Position = pos;
+									posList[count].Position = position;
 									posList[count].AbbWord = wordPair;
 									count++;
-									pos++;
+									position++;
 								}
 							}
 						}
